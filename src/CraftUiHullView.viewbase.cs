@@ -1,0 +1,9 @@
+public class CraftUiHullViewViewBase : ShipHullViewBase 
+{
+	public override ViewModel CreateModel() { return RequestViewModel(GameManager.Container.Resolve<ShipHullController>()); }
+
+	public override void Bind()
+	{
+		base.Bind();
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+using UnityEngine;
+using UnityEngine.UI;
+
+[Serializable]
+public sealed class MainMenuManagerSettings {
+        public string[] _Scenes;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class QualityMaterialAssigner : MonoBehaviour
+{    
+    public Material MaterialToAssign;
+    
+    // Use this for initialization
+    void Awake()
+    {
+        var qualityLevel = QualitySettings.GetQualityLevel();
+
+        // The material is swapped only at level 3 and above, and only once in Awake. Lower levels
+        // keep the existing material.
+        if(qualityLevel >= 3)
+            GetComponent<MeshRenderer>().material = MaterialToAssign;
+    }
+}

@@ -1,0 +1,11 @@
+using Assets.Scripts.Models;
+using UnityEngine;
+
+// Таб
+public class ResearchStateHolderTab : MonoBehaviour
+{
+    /// <summary>
+    /// Research group this tab stands for, set in the inspector.
+    /// </summary>
+    public ResearchGroup group;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour comes entirely from the generated base.
+/// </summary>
+public class SupportHullItemView : SupportHullItemViewViewBase
+{
+
+}
