@@ -1,12 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Xml.Serialization;
-using Assets.Scripts.GUI.FrontEnd;
-using Assets.Scripts.GUI.Battle;
-using Assets.Scripts.GUI.Travel;
-using Assets.Scripts.GUI.Inventory;
-using Assets.Scripts.GUI.Base;
-using ModelLayer;
 
 public class ActiveStatusController : ActiveStatusControllerBase 
 {

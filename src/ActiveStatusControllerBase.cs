@@ -1,10 +1,5 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using Assets.Scripts.GUI.FrontEnd;
-using Assets.Scripts.GUI.Battle;
-using Assets.Scripts.GUI.Travel;
-using Assets.Scripts.GUI.Inventory;
-using ModelLayer;
 
 public abstract class ActiveStatusControllerBase : Controller
 {

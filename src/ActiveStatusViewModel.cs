@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Xml.Serialization;
-using Assets.Scripts.GUI.FrontEnd;
-using Assets.Scripts.GUI.Battle;
-using Assets.Scripts.GUI.Travel;
-using Assets.Scripts.GUI.Inventory;
-using Assets.Scripts.GUI.Base;
 
 /// <summary>
 /// One running timed effect, attached to a fleet or a ship through ParentFleet or ParentShip, which

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Utilities;
 
 /// <summary>
 /// Helper class. Represents a command that have sender and no arguments

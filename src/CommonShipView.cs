@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameEngine.Core;
 using UnityEngine;
 using PathologicalGames;
 using UniRx;

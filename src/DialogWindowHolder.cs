@@ -296,7 +296,7 @@ public class DialogWindowHolder : MonoBehaviour
 	/// gives 5 positions and a value of 0.25. This returns the slider rather than the dialog, so it
 	/// cannot be chained.
 	/// </summary>
-	public UISlider AddCustomProgress(int steps, int step, EventDelegate valueChangedAction, string[] values)
+	public UISlider AddCustomProgress(int steps, int step, EventDelegate valueChangedAction, string[] values = null)
     {
         var lab = NGUITools.AddChild(ContentHolder.gameObject, ProgressPrefab);
         var slider = lab.GetComponent<UISlider>();

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Assets.Scripts.GUI;
-using Assets.Scripts.Utility;
 using UnityEngine;
 using UnityEngine.CrashLog;
 using Object = UnityEngine.Object;

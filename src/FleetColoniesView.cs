@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using GameLogic;
-using UnityEngineExtension;
 
 /// <summary>
 /// Colonies screen: lists the fleet's owned planets and drives building, upgrade, demolish, protect

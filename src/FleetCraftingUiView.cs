@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameLogic;
 using System.Linq;
-using Common;
-using UnityEngineExtension;
 
 /// <summary>
 /// Crafting screen: lists weapon or support items from inventory and fitted slots and shows details

@@ -1,5 +1,3 @@
-using GameLogic.Fleets;
-using GameLogic.Utils;
 using UniRx;
 
 

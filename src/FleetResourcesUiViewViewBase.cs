@@ -1,4 +1,3 @@
-using GameLogic.Fleets;
 using UniRx;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using GameLogic.Fleets;
 using UniRx;
 using UnityEngine;
 
@@ -56,7 +55,7 @@ public class FleetShipsCraftingView : FleetShipsCraftingViewViewBase
 			.Distinct(new HullsComparer())
 			.ForEach((hullId) =>
 		{
-			var hull = Fleet.Controller.ShipController.ShipHullController.CreateShipHull(hullId.hullId, hullId.configurationId);
+			var hull = ((FleetController)Fleet.Controller).ShipController.ShipHullController.CreateShipHull(hullId.hullId, hullId.configurationId, null);
 			
 
 			var view = InstantiateView(ShipHullViewPrefab, hull);

@@ -1,5 +1,3 @@
-using GameLogic.Fleets;
-using TouchScript.Gestures;
 using UniRx;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using GameLogic.Fleets;
-using TouchScript.Gestures;
 using UniRx;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using GameServerCommon;
 using System;
 using System.Collections.Generic;
 using System.IO;

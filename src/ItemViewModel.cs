@@ -1,4 +1,3 @@
-using EGO.Core;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;

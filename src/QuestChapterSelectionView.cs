@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using UI4Days;
 
 /// <summary>
 /// One constellation on the chapter map: lists its unlocked quests and opens a dialog to describe

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Diagramatics;
 using System;
 using NUnit.Framework;
 

@@ -1,5 +1,3 @@
-using Assets.Scripts.GameLogicHolders.Research;
-using Assets.Scripts.Models;
 using UnityEngine;
 
 public class ResearchLevelTechViewHolder : MonoBehaviour

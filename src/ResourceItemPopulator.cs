@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Scripts.Unity_Scripts.UI;
 using UnityEngine;
 
 public class ResourceItemPopulator : MonoBehaviour

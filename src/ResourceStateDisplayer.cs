@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Assets.Scripts.GUI.LevelGUI.Planet;
-using Assets.Scripts.Models;
 using UnityEngine;
 
 public class ResourceStateDisplayer : MonoBehaviour

@@ -1,4 +1,3 @@
-using PathfindingLib.utils;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UniRx;
 using UnityEngine;
 using System.Linq;
-using GameLogic;
 
 
 /// <summary>

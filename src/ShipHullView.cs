@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using DG.Tweening;
 using PathologicalGames;
 using UniRx;
 using UnityEngine;

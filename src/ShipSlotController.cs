@@ -1,6 +1,5 @@
 using UniRx;
 using System.Collections.Generic;
-using Assets._scripts.lib.Framework;
 using System;
 
 public class ShipSlotController : ShipSlotControllerBase

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UniRx;
-using StrangeHelpers.PurkkaMVC;
 
 public class StoryEventController : StoryEventControllerBase
 {

@@ -113,7 +113,7 @@ public class StoryEventManagerController : StoryEventManagerControllerBase {
             if (capturing) {
                 // A faction set in XML wins over the planet's faction for captures. Defense always
                 // uses DangerFaction, which must be non-null.
-                if (option.BattleDesc.Faction == Faction.NONE && arg.Faction != null) {
+                if (option.BattleDesc.Faction == FactionNameEnum.NONE && arg.Faction != null) {
                     option.BattleDesc.Faction = arg.Faction.NameKey;
                 }
             }
@@ -142,7 +142,7 @@ public class StoryEventManagerController : StoryEventManagerControllerBase {
 
             storyEvent.Options.Where(option => option.BattleDesc != null && option.BattleDesc.RelativePoints > 0).ForEach(option => {
                 option.BattleDesc.Tag = arg.PlanetForces;
-                if (option.BattleDesc.Faction == Faction.NONE && arg.Faction != null) {
+                if (option.BattleDesc.Faction == FactionNameEnum.NONE && arg.Faction != null) {
                     option.BattleDesc.Faction = arg.Faction.NameKey;
                 }
             });

@@ -4,7 +4,6 @@ using System.Linq;
 using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
-using Send;
 using Random = UnityEngine.Random;
 
 public class StoryEventManagerViewModel : StoryEventManagerViewModelBase

@@ -5,7 +5,7 @@ using System;
 /// <summary>
 /// Hull view of an item slot whose hidden Type field seeds the slot view model's Type.
 /// </summary>
-public class SupportSlotHullViewViewBase : ShipSlotHullView
+public abstract class SupportSlotHullViewViewBase : ShipSlotHullView
 {
     [UFGroup("View Model Properties")]
     [UnityEngine.HideInInspector]

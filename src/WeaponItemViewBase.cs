@@ -1,5 +1,4 @@
 using UnityEngine;
-using UFrame.Unity3D.Utilities.Drawing;
 
 /// <summary>
 /// View base for weapon items; the underscored fields hold inspector values that

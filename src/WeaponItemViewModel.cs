@@ -1,4 +1,3 @@
-using EGO.Core;
 using System.Collections.Generic;
 using System.Linq;
 

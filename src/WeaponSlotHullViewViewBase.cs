@@ -4,7 +4,7 @@ using UnityEngine;
 /// Hull-side weapon slot base. Size, direction and angles come from the inspector and are copied
 /// onto WeaponSlotViewModel.
 /// </summary>
-public class WeaponSlotHullViewViewBase : ShipSlotHullView {
+public abstract class WeaponSlotHullViewViewBase : ShipSlotHullView {
 
 
     [UFGroup("View Model Properties")]

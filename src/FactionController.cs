@@ -1,0 +1,6 @@
+public class FactionController : FactionControllerBase
+{
+    public override void InitializeFaction(FactionViewModel faction)
+    {
+    }
+}

@@ -1,0 +1,81 @@
+using System.Linq;
+
+/// <summary>
+/// Activate needs no work here: the weapon views bound to it fire the shots.
+/// </summary>
+public class ItemController : ItemControllerBase
+{
+    public override void InitializeItem(ItemViewModel item)
+    {
+    }
+
+    public override void Attach(ItemViewModel item, ShipSlotViewModel arg)
+    {
+        base.Attach(item, arg);
+        item.SlotId = arg;
+    }
+
+    /// <summary>
+    /// The SlotId setter only links a new slot, so the old slot's back-reference is cleared here.
+    /// </summary>
+    public override void Detach(ItemViewModel item, ShipSlotViewModel arg)
+    {
+        base.Detach(item, arg);
+        if (arg.ParentItem == item) arg.ParentItem = null;
+        item.SlotId = null;
+    }
+
+    /// <summary>
+    /// Blueprints (negative level) and items past the top level are left as they are. The fleet
+    /// pays the current level's price, except for gear levelled while its hull is still being
+    /// built (prebuilt ships), which comes with the ship.
+    /// </summary>
+    public override void LevelUp(ItemViewModel item)
+    {
+        base.LevelUp(item);
+        if (item.Level < 0 || item.Level > Consts.MAX_WEAPON_LEVEL) return;
+
+        var ship = item.GetContainingShip();
+        var fleet = item.GetContainingFleet();
+        bool equipped = ship == null || ship.Base == item.ParentShipSlot.ParentShipHull;
+        if (equipped && fleet != null) fleet.Stats.SubstractStats(item.GetCraftingPrice());
+
+        item.Level++;
+        ImproveStats(item);
+
+        if (equipped && ship != null) ship.Controller.ExecuteCommand(ship.ConfigurationChanged);
+    }
+
+    /// <summary>
+    /// Makes a level 0 item from a blueprint (level -1, priced at the base price); the fleet pays
+    /// and gets the item in its inventory.
+    /// </summary>
+    public override void ConstructItem(ItemViewModel item, FleetViewModel arg)
+    {
+        base.ConstructItem(item, arg);
+        arg.Stats.SubstractStats(item.GetCraftingPrice());
+        arg.Inventory.Add(InventoryManagerController.GenerateItem(item.NameKey));
+    }
+
+    /// <summary>
+    /// Each rarity step above the current one improves the stats as much as a level-up, without
+    /// touching the level or its price.
+    /// </summary>
+    public override void Rarify(ItemViewModel item, Rarity arg)
+    {
+        base.Rarify(item, arg);
+        for (int step = (int)item.Rarity; step < (int)arg; step++) ImproveStats(item);
+        item.Rarity = arg;
+    }
+
+    /// <summary>
+    /// Raises stats and influences by their level-up power. Weapons keep their accuracy, as the
+    /// item popup shows no level-up value for it.
+    /// </summary>
+    protected virtual void ImproveStats(ItemViewModel item)
+    {
+        item.Stats.Concat(item.Influence.OfType<ItemEffect>())
+            .Where(effect => !(item is WeaponItemViewModel && effect.Type.Name == EffectType.ACCURACY))
+            .ToList().ForEach(effect => effect.Power += effect.GetLevelUpPower());
+    }
+}

@@ -1,0 +1,6 @@
+public class PlanetController : PlanetControllerBase
+{
+    public override void InitializePlanet(PlanetViewModel planet)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class StarController : StarControllerBase
+{
+    public override void InitializeStar(StarViewModel star)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class SupportItemController : SupportItemControllerBase
+{
+    public override void InitializeSupportItem(SupportItemViewModel supportItem)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>Sits on weapon prefabs of the "Items" pool: the weapon's inventory icon.</summary>
+public class WeaponStats : MonoBehaviour
+{
+    public Sprite icon;
+}

@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.Analytics (events are written to the Debug log) and UnityEngine.CrashLog (does nothing).
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult { Ok }
+
+    public static class Analytics
+    {
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            Debug.Log("Analytics " + customEventName + (eventData == null ? "" : " {" + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value)) + "}"));
+            return AnalyticsResult.Ok;
+        }
+    }
+}
+
+namespace UnityEngine.CrashLog
+{
+    public static class CrashReporting
+    {
+        public static void Init(string cloudProjectId, string appVersion = "", string userMetadata = "") { }
+    }
+}

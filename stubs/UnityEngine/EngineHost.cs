@@ -1,0 +1,130 @@
+// Stand-in for the engine's player loop: the host turns frames (Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, Destroy, level loads).
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        internal static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<Invocation> invokes = new List<Invocation>();
+        internal static readonly List<(Object obj, float time)> pendingDestroy = new List<(Object, float)>();
+        internal static (string name, int index, bool additive)? pendingLevel;
+        static string resourcesPath;
+
+        /// <summary>Folder holding the data files (text assets); by default the first "Resources" folder found walking up from the current directory.</summary>
+        public static string ResourcesPath
+        {
+            get
+            {
+                if (resourcesPath != null) return resourcesPath;
+                for (var d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
+                    if (Directory.Exists(Path.Combine(d.FullName, "Resources"))) return resourcesPath = Path.Combine(d.FullName, "Resources");
+                return resourcesPath = Path.Combine(Directory.GetCurrentDirectory(), "Resources");
+            }
+            set => resourcesPath = value;
+        }
+
+        /// <summary>Set by Application.Quit.</summary>
+        public static bool QuitRequested { get; set; }
+
+        /// <summary>One frame: pending Start, FixedUpdate steps, Update, coroutines, Invoke timers, LateUpdate, end-of-frame coroutines, deferred Destroy, a pending level load.</summary>
+        public static void Frame(float deltaTime = 1 / 30f)
+        {
+            Time.frameCount++;
+            Time.unscaledDeltaTime = deltaTime;
+            Time.realtimeSinceStartup += deltaTime;
+            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.time += Time.deltaTime;
+            for (int i = 0; i < 10 && Live().Any(b => !b.started); i++)
+                foreach (var b in Live().Where(b => !b.started).ToArray())
+                    if (b.live && !b.started) { b.started = true; Messages.Call(b, "Start"); }
+            float frameDelta = Time.deltaTime;
+            Time.deltaTime = Time.fixedDeltaTime;
+            while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
+            {
+                Time.fixedTime += Time.fixedDeltaTime;
+                Send("FixedUpdate");
+                Resume(Coroutine.Wait.Fixed);
+            }
+            Time.deltaTime = frameDelta;
+            Send("Update");
+            Resume(Coroutine.Wait.Frame);
+            foreach (var i in invokes.Where(i => Time.time >= i.time).ToArray())
+            {
+                if (i.rate > 0) i.time += i.rate; else invokes.Remove(i);
+                if (!i.owner.destroyed && !Messages.Call(i.owner, i.method)) Debug.LogError("Trying to Invoke method: " + i.method + " couldn't be called.");
+            }
+            Send("LateUpdate");
+            Resume(Coroutine.Wait.EndOfFrame);
+            foreach (var d in pendingDestroy.Where(d => d.time <= Time.time).ToArray())
+            {
+                pendingDestroy.Remove(d);
+                d.obj.DestroyNow();
+            }
+            LoadPendingLevel();
+        }
+
+        /// <summary>Turns frames of <paramref name="deltaTime"/> until that many seconds (unscaled) have passed.</summary>
+        public static void Run(float seconds, float deltaTime = 1 / 30f)
+        {
+            for (float t = 0; t < seconds - 1e-4f; t += deltaTime) Frame(deltaTime);
+        }
+
+        /// <summary>Destroys every object and clears the engine's static state (the resources and save folders stay as set).</summary>
+        public static void Reset()
+        {
+            foreach (var g in objects.ToArray()) g.DestroyNow();
+            objects.Clear();
+            behaviours.Clear();
+            coroutines.Clear();
+            invokes.Clear();
+            pendingDestroy.Clear();
+            pendingLevel = null;
+            QuitRequested = false;
+            Time.Reset();
+            Application.loadedLevel = 0;
+            Application.loadedLevelName = "";
+            QualitySettings.level = QualitySettings.DefaultLevel;
+            Resources.cache.Clear();
+            PlayerPrefs.Reload();
+            Random.InitState(System.Environment.TickCount);
+            Cursor.visible = true;
+        }
+
+        static IEnumerable<MonoBehaviour> Live() => behaviours.Where(b => b.live);
+
+        static void Send(string message)
+        {
+            foreach (var b in behaviours.ToArray())
+                if (b.live && b.started) Messages.Call(b, message);
+        }
+
+        static void Resume(Coroutine.Wait phase)
+        {
+            foreach (var c in coroutines.ToArray())
+                if (c.Ready(phase)) c.Step();
+        }
+
+        internal static void RequestLevel(string name, int index, bool additive)
+        {
+            if (pendingLevel == null || !additive) pendingLevel = (name, index, additive);
+        }
+
+        static void LoadPendingLevel()
+        {
+            if (pendingLevel == null) return;
+            var (name, index, additive) = pendingLevel.Value;
+            pendingLevel = null;
+            if (!additive)
+                foreach (var g in objects.Where(g => g.transform.parent == null && !g.dontDestroy).ToArray()) g.DestroyNow();
+            Application.loadedLevelName = name;
+            Application.loadedLevel = index;
+            foreach (var b in behaviours.ToArray())
+                if (b.live) Messages.Call(b, "OnLevelWasLoaded", index, true);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine's Input: nothing is ever pressed.
+namespace UnityEngine
+{
+    public static class Input
+    {
+        public static Vector3 mousePosition => Vector3.zero;
+        public static int touchCount => 0;
+        public static bool GetKeyDown(KeyCode key) => false;
+    }
+
+    public enum KeyCode { None = 0, Escape = 27 }
+
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+    }
+}

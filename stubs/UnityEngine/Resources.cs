@@ -1,0 +1,53 @@
+// Stand-in for UnityEngine's Resources and TextAsset: text assets are read from EngineHost.ResourcesPath; other assets are blank placeholders.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public byte[] bytes { get; internal set; }
+        public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
+        public override string ToString() => text;
+    }
+
+    public static class Resources
+    {
+        static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes" };
+        internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+
+        /// <summary>
+        /// A text file Resources/&lt;path&gt;(.xml|.txt|.json|.bytes) as a TextAsset; otherwise a blank placeholder of the asked
+        /// type named after the asset (a GameObject for prefabs), or null for a missing text asset or a type that has no placeholder.
+        /// </summary>
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            var key = (path, systemTypeInstance);
+            if (cache.TryGetValue(key, out var asset) && asset != null) return asset;
+            var file = textExtensions.Select(e => Path.Combine(EngineHost.ResourcesPath, path + e)).FirstOrDefault(File.Exists);
+            var name = Path.GetFileName(path);
+            if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+                asset = new TextAsset { name = name, bytes = File.ReadAllBytes(file) };
+            else if (systemTypeInstance == typeof(TextAsset))
+                asset = null;
+            else if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+                asset = new GameObject(name, true);
+            else if (typeof(Component).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract)
+                asset = new GameObject(name, true).AddComponent(systemTypeInstance);
+            else if (!systemTypeInstance.IsAbstract && systemTypeInstance.GetConstructor(Type.EmptyTypes) != null)
+            {
+                asset = (Object)Activator.CreateInstance(systemTypeInstance);
+                asset.name = name;
+            }
+            return cache[key] = asset;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+    }
+}
