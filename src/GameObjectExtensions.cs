@@ -63,11 +63,17 @@ public static class GameObjectExtensions
         gameObject.ForEachChild(child => child.ApplyLayerToObjectWithChildren(layer));
     }
 
-    /// <summary>Starts the particle system on the transform, if it has one.</summary>
+    /// <summary>
+    /// Restarts the particle system on the transform, if it has one, by reactivating its object
+    /// (its systems play on activation).
+    /// </summary>
     public static Transform PlayParticlesIfPresent(this Transform transform)
     {
-        var particles = transform.GetComponent<ParticleSystem>();
-        if (particles != null) particles.Play();
+        if (transform.GetComponent<ParticleSystem>() != null)
+        {
+            transform.gameObject.SetActive(false);
+            transform.gameObject.SetActive(true);
+        }
         return transform;
     }
 
