@@ -77,7 +77,7 @@ public class StatusController : StatusControllerBase
     }
 
     /// <summary>
-    /// A status left without a trigger element gets the first StatusTrigger value.
+    /// A status left without a trigger element gets StatusTrigger.NONE.
     /// </summary>
     public class XmlStatus
     {

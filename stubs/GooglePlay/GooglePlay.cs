@@ -17,6 +17,8 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 
     public static GPConnectionState state { get { return GPConnectionState.STATE_DISCONNECTED; } }
 
+    void Awake() { DontDestroyOnLoad(gameObject); }
+
     /// <summary>There are no Play services here: the request gets no answer.</summary>
     public void connect() { }
 }
@@ -25,6 +27,8 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 {
     /// <summary>Null: nobody is signed in.</summary>
     public GooglePlayerTemplate player { get { return null; } }
+
+    void Awake() { DontDestroyOnLoad(gameObject); }
 
     public void ShowAchievementsUI() { }
     public void ShowLeaderBoardsUI() { }

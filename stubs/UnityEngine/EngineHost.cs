@@ -11,9 +11,10 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
-        internal static readonly List<(Object obj, float time)> pendingDestroy = new List<(Object, float)>();
+        internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static (string name, int index, bool additive)? pendingLevel;
         static string resourcesPath;
+        internal static bool resetting;
 
         /// <summary>Folder holding the data files (text assets); by default the first "Resources" folder found walking up from the current directory.</summary>
         public static string ResourcesPath
@@ -35,8 +36,6 @@ namespace UnityEngine
         public static void Frame(float deltaTime = 1 / 30f)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = deltaTime;
-            Time.realtimeSinceStartup += deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             for (int i = 0; i < 10 && Live().Any(b => !b.started); i++)
@@ -60,11 +59,9 @@ namespace UnityEngine
             }
             Send("LateUpdate");
             Resume(Coroutine.Wait.EndOfFrame);
-            foreach (var d in pendingDestroy.Where(d => d.time <= Time.time).ToArray())
-            {
-                pendingDestroy.Remove(d);
-                d.obj.DestroyNow();
-            }
+            var destroy = pendingDestroy.ToArray();
+            pendingDestroy.Clear();
+            foreach (var o in destroy) o.DestroyNow();
             LoadPendingLevel();
         }
 
@@ -74,10 +71,12 @@ namespace UnityEngine
             for (float t = 0; t < seconds - 1e-4f; t += deltaTime) Frame(deltaTime);
         }
 
-        /// <summary>Destroys every object and clears the engine's static state (the resources and save folders stay as set).</summary>
+        /// <summary>Drops every object, as a new run of the program would (no OnDisable/OnDestroy), and clears the engine's static state (the resources and save folders stay as set).</summary>
         public static void Reset()
         {
+            resetting = true;
             foreach (var g in objects.ToArray()) g.DestroyNow();
+            resetting = false;
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();

@@ -50,6 +50,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
+            FillSerializedDefaults(c);
             components.Add(c);
             if (c is MonoBehaviour b && !isAsset)
             {

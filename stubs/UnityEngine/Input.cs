@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public static class Input
     {
-        public static Vector3 mousePosition => Vector3.zero;
-        public static int touchCount => 0;
         public static bool GetKeyDown(KeyCode key) => false;
     }
 

@@ -72,7 +72,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) => Stop(c => c.methodName == methodName);
         public void StopCoroutine(IEnumerator routine) => Stop(c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Stop(c => c == routine);
         public void StopAllCoroutines() => Stop(c => true);
         void Stop(Func<Coroutine, bool> which)
         {
@@ -191,7 +190,7 @@ namespace UnityEngine
         /// <summary>Calls the message if the class has it; exceptions are logged, as the engine does.</summary>
         internal static bool Call(MonoBehaviour b, string name, object argument = null, bool withArgument = false)
         {
-            var m = Find(b.GetType(), name, withArgument);
+            var m = EngineHost.resetting ? null : Find(b.GetType(), name, withArgument);
             if (m == null) return false;
             try
             {

@@ -22,17 +22,14 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object x ? this == x : o is null && this == null;
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        /// <summary>Takes effect at the end of the frame (after <paramref name="t"/> seconds of game time, if given).</summary>
-        public static void Destroy(Object obj, float t)
+        /// <summary>Takes effect at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
-            if (obj is null || obj.destroyed) return;
-            EngineHost.pendingDestroy.Add((obj, Time.time + t));
+            if (!(obj is null)) EngineHost.pendingDestroy.Add(obj);
         }
         public static void DestroyImmediate(Object obj) { if (!(obj is null)) obj.DestroyNow(); }
         internal virtual void DestroyNow() => destroyed = true;
@@ -44,10 +41,8 @@ namespace UnityEngine
         }
 
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object[] FindObjectsOfType(Type type) => EngineHost.objects.Where(g => g.activeInHierarchy)
             .SelectMany(g => type.IsInstanceOfType(g) ? new Object[] { g } : g.components.Where(type.IsInstanceOfType).ToArray<Object>()).ToArray();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
@@ -105,6 +100,27 @@ namespace UnityEngine
                         || f.Name.EndsWith("k__BackingField") || t.Namespace == "UnityEngine")));
             return serializedFields[type] = list.ToArray();
         }
+
+        /// <summary>What the engine's serializer leaves in a new component: null serialized arrays, lists and [Serializable] objects become empty ones.</summary>
+        internal static void FillSerializedDefaults(object o, int depth = 0)
+        {
+            foreach (var f in SerializedFields(o.GetType()).Where(f => !f.Name.Contains('<')))
+            {
+                var t = f.FieldType;
+                var v = f.GetValue(o);
+                if (v == null)
+                {
+                    if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || IsSerializableClass(t)) v = Activator.CreateInstance(t);
+                    else continue;
+                    f.SetValue(o, v);
+                }
+                if (depth < 7 && IsSerializableClass(t)) FillSerializedDefaults(v, depth + 1);
+            }
+        }
+
+        static bool IsSerializableClass(Type t) => t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false)
+            && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
 
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
         {
