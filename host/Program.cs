@@ -39,6 +39,26 @@ public class GameHost {
 
     public void Print(object value) { Out.WriteLine(value); }
 
+    /// <summary>
+    /// Delivers the rounds of the ship's aimed weapons (after DoAttackTargets) as each weapon's view does on a hit
+    /// (WeaponHullItemManagerView: the weapon's effect modified by the ship's statuses and sub-stats, each round
+    /// aimed at the weapon's subsystem, a frame apart); headless nothing collides. As in the view, a weapon stops
+    /// once its target is dead and then lets go of it.
+    /// </summary>
+    public void Hit(ShipViewModel ship) {
+        foreach (var weapon in ship.GetAllInstalledWeapons().Where(weapon => weapon.Target != null)) {
+            var effect = weapon.ProjectileEffects.Modify(ship.GetAllStatusModifiers());
+            effect.SetSubStats(ship.ComputedStatuses, weapon.Stats);
+            for (var round = 0; round < weapon.GetRoundsPerTurn() && weapon.Target.IsAlive; round++) {
+                var hit = effect.CloneEffect();
+                hit.TargetSubsystem = weapon.SubsystemTarget;
+                weapon.Target.Controller.ExecuteCommand(weapon.Target.ApplyProjectileEffect, hit);
+                Frames(1);
+            }
+            weapon.Target = null;
+        }
+    }
+
     static ViewModel Owner(ICommand command) {
         return (ViewModel)command.GetType().GetProperty("Sender").GetValue(command);
     }

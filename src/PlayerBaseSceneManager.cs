@@ -47,6 +47,7 @@ public class PlayerBaseSceneManager : PlayerBaseSceneManagerBase
         if (_PlayerBaseSceneManagerSettings.GameRoot != null)
         {
             GameRootManager = _PlayerBaseSceneManagerSettings.GameRoot;
+            Container.RegisterViewModel(GameRootManager, "GameRootManager");
             // The ending check runs only on this path, so a freshly loaded save or a new game
             // never plays the outro here, even when every mission is done.
             CheckEnding();

@@ -153,14 +153,14 @@ public class QuestController : QuestControllerBase
     }
 	
 	/// <summary>
-	/// Clears events on this quest's planets once per quest in PlayerBase, so repetition has no
-	/// further effect; free-roam quests keep their planet events.
+	/// Clears the events on the planets of every other story quest, so only this quest's own
+	/// events, its sub-quests among them, stay on the map.
 	/// </summary>
 	private static void clearAllQuests(QuestViewModel quest)
 	{
 		quest.ParentGameRootManager.PlayerBase.Quests.ForEach(x => {
-            if (!quest.FreeRoam)
-                quest.PlanetsInfo
+            if (!x.FreeRoam && x != quest)
+                x.PlanetsInfo
                     .Where(pi => pi.PlanetBody != null)
                     .ForEach(planet => planet.PlanetBody.Events.Clear());
 		});

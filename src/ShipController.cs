@@ -114,10 +114,8 @@ public class ShipController : ShipControllerBase
 			{
 				float maxHull = ship.ComputedStatuses.GetStatValue (EffectType.MAX_HULL);
 				float hull = ship.ComputedStatuses.GetStatValue (EffectType.HULL);
-				// Despite the name, the BELOW_TEN trigger fires under 20 percent of max hull. At
-				// max hull 100 it fires at hull 19.9 and the fifty trigger at 49.9.
 				updateStatusTrigger (ship, StatusTrigger.ON_HULL_BELOW_FIFTY, hull < maxHull * 0.5f);
-				updateStatusTrigger (ship, StatusTrigger.ON_HULL_BELOW_TEN, hull < maxHull * 0.2f);
+				updateStatusTrigger (ship, StatusTrigger.ON_HULL_BELOW_TEN, hull < maxHull * 0.1f);
 
 				float morale = ship.ComputedStatuses.GetStatValue (EffectType.MORALE);
 				// Morale is compared as a fraction, so 0.5 and 0.1 are the thresholds, not 50 and
@@ -737,7 +735,7 @@ public class ShipController : ShipControllerBase
 
 			if(tacticalItems3.Any())
 			{
-				attackingWeapons.ForEach ((item) =>
+				tacticalItems3.ForEach ((item) =>
 				{
 					if(item.HasEnoughEnergyForFire())
 					{
@@ -861,7 +859,7 @@ public class ShipController : ShipControllerBase
 				ApplySimpleDamage(ship, power, armorBase + explosiveArmorPlus, 0.4f, 0.2f, 1.0f, appliedDamage, arg.TargetSubsystem);
 				break;
 			case EffectType.LASER:
-				ApplySimpleDamage(ship, power, armorBase,  0.0f, 1.5f, 0.0f, appliedDamage, arg.TargetSubsystem);
+				ApplySimpleDamage(ship, power, armorBase,  0.0f, 1.5f, 1.0f, appliedDamage, arg.TargetSubsystem);
 				break;
 			case EffectType.SHIELD:
 			case EffectType.POWER:

@@ -53,7 +53,8 @@ public interface ISerializerStorage
 /// occurrence of the same object is {"$ref": id}, and loading links it back to one instance, wherever in the
 /// document its full form is. Loaded objects are made with their parameterless constructor; loaded view
 /// models get the controller registered in DependencyContainer for their type (XController for XViewModel,
-/// else for a base type). AdditionalWrite/AdditionalRead of a view model run after its Write/Read.
+/// else for a base type), which initializes them before they read. AdditionalWrite/AdditionalRead of a view
+/// model run after its Write/Read.
 /// </summary>
 public class JsonStream : ISerializerStream
 {
@@ -161,6 +162,7 @@ public class JsonStream : ISerializerStream
         loaded[id] = instance;
         var viewModel = instance as ViewModel;
         viewModel?.Attach(ControllerFor(type));
+        viewModel?.Controller?.Initialize(viewModel);
         frames.Push(definition);
         ((IUFSerializable)instance).Read(this);
         viewModel?.AdditionalRead(this);
