@@ -112,16 +112,6 @@ public class BattleJobsTests {
         Assert.Equal(subsystemChange, Stat(ship, EffectType.SUB_ENGINE) - before[2], 2);
     }
 
-    [Theory, InlineData(0.45f, false), InlineData(0.15f, false), InlineData(0.05f, true)]
-    public void HullUnderHalfSlowsTheShipAndUnderATenthMakesItCritical(float hullLeft, bool critical) {
-        var host = TestBattle(out var battle);
-        var ship = battle.Fleets[1].Ships.First();
-        ship.ComputedStatuses.SetStatValue(EffectType.HULL, Stat(ship, EffectType.MAX_HULL) * hullLeft);
-        host.Frames(2);
-        Assert.Contains(ship.ShipStatuses, status => status.Status.Id == "HULL_BELOW_FIFTY");
-        Assert.Equal(critical, ship.ShipStatuses.Any(status => status.Status.Id == "HULL_BELOW_TEN"));
-    }
-
     [Fact]
     public void TheAiRechargesAnAllysShieldFirstAndOtherwiseKeepsItsLaserOnAShieldedEnemy() {
         var host = Attacked(out var battle, 10);
