@@ -45,7 +45,7 @@ namespace UnityEngine
             if (destroyed) return;
             Deactivate(true);
             if (awoken) Messages.Call(this, "OnDestroy");
-            CancelInvoke();
+            EngineHost.invokes.RemoveAll(i => i.owner == (object)this);
             EngineHost.behaviours.Remove(this);
             base.DestroyNow();
         }
@@ -78,12 +78,8 @@ namespace UnityEngine
             foreach (var c in EngineHost.coroutines.Where(c => c.owner == (object)this && which(c)).ToArray()) c.Finish();
         }
 
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            EngineHost.invokes.Add(new Invocation { owner = this, method = methodName, time = Time.time + time, rate = repeatRate });
-        public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => i.owner == (object)this);
-        public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-        public bool IsInvoking(string methodName) => EngineHost.invokes.Any(i => i.owner == (object)this && i.method == methodName);
+        public void Invoke(string methodName, float time) =>
+            EngineHost.invokes.Add(new Invocation { owner = this, method = methodName, time = Time.time + time, rate = -1 });
     }
 
     internal class Invocation
@@ -101,11 +97,7 @@ namespace UnityEngine
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {

@@ -31,7 +31,6 @@ namespace UnityEngine
         {
             if (!(obj is null)) EngineHost.pendingDestroy.Add(obj);
         }
-        public static void DestroyImmediate(Object obj) { if (!(obj is null)) obj.DestroyNow(); }
         internal virtual void DestroyNow() => destroyed = true;
 
         public static void DontDestroyOnLoad(Object target)

@@ -46,11 +46,6 @@ namespace UnityEngine
         {
             if (Prefs.Remove(key)) Save();
         }
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-            Save();
-        }
 
         public static void Save()
         {
