@@ -7,7 +7,6 @@ using System.Linq;
 using Microsoft.CodeAnalysis.CSharp.Scripting;
 using Microsoft.CodeAnalysis.Scripting;
 using UnityEngine;
-using UFrame;
 
 public static class Program {
     public static int Main(string[] args) {
@@ -27,10 +26,10 @@ public class GameHost {
     /// <summary>A view model or controller registered in the scene's container, by type and name.</summary>
     public T Get<T>(string name = null) where T : class { return GameManager.Container.Resolve<T>(name); }
 
-    /// <summary>Executes a view model's command through its controller, as a click does.</summary>
-    public void Exec(ICommand command) { Owner(command).Controller.ExecuteCommand(command); Frames(1); }
+    /// <summary>Executes a view model's command, as a click does, and turns a frame.</summary>
+    public void Exec(ICommand command) { command.Execute(null); Frames(1); }
 
-    public void Exec<T>(ICommandWith<T> command, T argument) { Owner(command).Controller.ExecuteCommand(command, argument); Frames(1); }
+    public void Exec<T>(ICommandWith<T> command, T argument) { command.Execute(argument); Frames(1); }
 
     /// <summary>Turns frames until this much game time has passed.</summary>
     public void Run(float seconds) { EngineHost.Run(seconds); }
@@ -52,15 +51,10 @@ public class GameHost {
             for (var round = 0; round < weapon.GetRoundsPerTurn() && weapon.Target.IsAlive; round++) {
                 var hit = effect.CloneEffect();
                 hit.TargetSubsystem = weapon.SubsystemTarget;
-                weapon.Target.Controller.ExecuteCommand(weapon.Target.ApplyProjectileEffect, hit);
-                Frames(1);
+                Exec(weapon.Target.ApplyProjectileEffect, hit);
             }
             weapon.Target = null;
         }
-    }
-
-    static ViewModel Owner(ICommand command) {
-        return (ViewModel)command.GetType().GetProperty("Sender").GetValue(command);
     }
 
     /// <summary>Starts the game as the engine would: a fresh engine, the save folder, the GameManager loading the main menu.</summary>
@@ -69,7 +63,6 @@ public class GameHost {
         Directory.CreateDirectory(saveFolder);
         Application.persistentDataPath = saveFolder;
         var host = new GameHost { Out = output ?? TextWriter.Null };
-        new GameObject("GameManager").AddComponent<GameManager>();
         GameManager.TransitionLevel<MainMenuManager>(null);
         host.Frames(2);
         return host;

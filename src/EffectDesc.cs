@@ -97,9 +97,4 @@ public class EffectDesc
     {
         return Localization.Get("EFFECT_" + Name);
     }
-
-    public override string ToString()
-    {
-        return Name.ToString();
-    }
 }

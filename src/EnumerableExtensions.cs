@@ -5,27 +5,17 @@ using UnityEngine;
 
 public static class EnumerableExtensions
 {
-    /// <summary>Runs the action on each item as the sequence is walked (a lazy source sees earlier actions).</summary>
+    /// <summary>Runs the action on each item.</summary>
     public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
     {
         foreach (var item in source) action(item);
     }
 
     /// <summary>Runs the action on each item with its index.</summary>
-    public static void ForEach<T>(this IEnumerable<T> source, Action<T, int> action)
+    public static void Each<T>(this IEnumerable<T> source, Action<T, int> action)
     {
         int index = 0;
         foreach (var item in source) action(item, index++);
-    }
-
-    public static void Each<T>(this IEnumerable<T> source, Action<T> action)
-    {
-        source.ForEach(action);
-    }
-
-    public static void Each<T>(this IEnumerable<T> source, Action<T, int> action)
-    {
-        source.ForEach(action);
     }
 
     /// <summary>The items as a list; an empty list for a null source.</summary>
@@ -36,6 +26,6 @@ public static class EnumerableExtensions
 
     public static void DestroyGameOjects(this IEnumerable<GameObject> source)
     {
-        source.ToList().ForEach(gameObject => UnityEngine.Object.Destroy(gameObject));
+        source.ForEach(gameObject => UnityEngine.Object.Destroy(gameObject));
     }
 }

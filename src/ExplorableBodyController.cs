@@ -39,7 +39,6 @@ public class ExplorableBodyController : ExplorableBodyControllerBase
     public override void DemolishBuilding(ExplorableBodyViewModel explorableBody)
     {
         base.DemolishBuilding(explorableBody);
-        if (explorableBody.Building == null) return;
 
         if (explorableBody.FleetOwner != null)
             explorableBody.FleetOwner.Stats.AddStats(explorableBody.Building.GetDismantlePrice());

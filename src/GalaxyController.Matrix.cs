@@ -9,7 +9,7 @@ public partial class GalaxyController
 
     /// <summary>
     /// Reserves the free map cells closest to referencedCoords in the shape of the mission's route
-    /// (a block, a band along X or Y, or a diagonal band) and returns them; they are marked
+    /// (a block, a band along X, or a diagonal band) and returns them; they are marked
     /// RESERVED_CELL, so later missions do not take them. Routes grow toward the matrix origin, away
     /// from the starting corner. A story mission moves referencedCoords to the far end of its cells,
     /// where the next story mission continues.
@@ -46,8 +46,6 @@ public partial class GalaxyController
         {
             case QuestMapRouteType.LINE_X:
                 return ax + 4 * ay;
-            case QuestMapRouteType.LINE_Y:
-                return 4 * ax + ay;
             case QuestMapRouteType.DIAGONAL:
                 return ax + ay + 4 * Mathf.Abs(ax - ay);
             default:

@@ -49,7 +49,7 @@ public class GameRootManagerController : GameRootManagerControllerBase
 
     /// <summary>
     /// One day. At the base there is no quest; the fleet then has no position, so it only collects
-    /// its colonies' income. On a quest, attackers waiting behind a fought battle come up next.
+    /// its colonies' income.
     /// </summary>
     public override void NextStep(GameRootManagerViewModel gameRootManager)
     {
@@ -62,10 +62,6 @@ public class GameRootManagerController : GameRootManagerControllerBase
 
         if (gameRootManager.Galaxy != null)
             gameRootManager.Galaxy.Controller.ExecuteCommand(gameRootManager.Galaxy.NextStep);
-
-        if (gameRootManager.CurrentQuest != null && gameRootManager.Attackers.Count > 0 &&
-            (gameRootManager.CurrentBattle == null || gameRootManager.CurrentBattle.IsFinished))
-            ExecuteCommand(gameRootManager.NextBattle);
     }
 
     /// <summary>

@@ -9,13 +9,12 @@ using System.Linq;
 public class GameRootManagerViewModel : GameRootManagerViewModelBase
 {
     /// <summary>
-    /// The settings in the order their index is saved, and their names' localization keys.
+    /// The settings in the order their index is saved.
     /// </summary>
     static readonly DifficultySetting[] Difficulties =
     {
         DifficultySetting.EasySetting, DifficultySetting.NormalSetting, DifficultySetting.HardSetting, DifficultySetting.ExtremeSetting
     };
-    static readonly string[] DifficultyKeys = { "DIFFICULTY_EASY", "DIFFICULTY_NORMAL", "DIFFICULTY_HARD", "DIFFICULTY_EXTREME" };
 
     public GameRootManagerViewModel(GameRootManagerControllerBase controller, bool initialize = true)
         : base(controller, initialize)
@@ -27,15 +26,11 @@ public class GameRootManagerViewModel : GameRootManagerViewModelBase
     }
 
     /// <summary>
-    /// Label of a save slot: the date, the quest in progress (or the base when there is none) and
-    /// the difficulty.
+    /// Label of a save slot: the date and the quest in progress, or the base when there is none.
     /// </summary>
     public string GetSaveSlotTitle()
     {
-        var place = CurrentQuest != null ? Localization.Get(CurrentQuest.NameKey + "_NAME") : Localization.Get("BASE_SCREEN_MAIN");
-        var difficulty = System.Array.IndexOf(Difficulties, Difficulty);
-        return (Date != null ? Date + " - " : string.Empty) + place
-            + (difficulty >= 0 ? " (" + Localization.Get(DifficultyKeys[difficulty]) + ")" : string.Empty);
+        return Date + " - " + (CurrentQuest != null ? Localization.Get(CurrentQuest.NameKey + "_NAME") : Localization.Get("BASE_SCREEN_MAIN"));
     }
 
     /// <summary>

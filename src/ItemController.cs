@@ -15,25 +15,19 @@ public class ItemController : ItemControllerBase
         item.SlotId = arg;
     }
 
-    /// <summary>
-    /// The SlotId setter only links a new slot, so the old slot's back-reference is cleared here.
-    /// </summary>
     public override void Detach(ItemViewModel item, ShipSlotViewModel arg)
     {
         base.Detach(item, arg);
-        if (arg.ParentItem == item) arg.ParentItem = null;
         item.SlotId = null;
     }
 
     /// <summary>
-    /// Blueprints (negative level) and items past the top level are left as they are. The fleet
-    /// pays the current level's price, except for gear levelled while its hull is still being
-    /// built (prebuilt ships), which comes with the ship.
+    /// The fleet pays the current level's price, except for gear levelled while its hull is still
+    /// being built (prebuilt ships), which comes with the ship.
     /// </summary>
     public override void LevelUp(ItemViewModel item)
     {
         base.LevelUp(item);
-        if (item.Level < 0 || item.Level > Consts.MAX_WEAPON_LEVEL) return;
 
         var ship = item.GetContainingShip();
         var fleet = item.GetContainingFleet();
@@ -74,8 +68,8 @@ public class ItemController : ItemControllerBase
     /// </summary>
     protected virtual void ImproveStats(ItemViewModel item)
     {
-        item.Stats.Concat(item.Influence.OfType<ItemEffect>())
+        item.Stats.Concat<ItemEffect>(item.Influence)
             .Where(effect => !(item is WeaponItemViewModel && effect.Type.Name == EffectType.ACCURACY))
-            .ToList().ForEach(effect => effect.Power += effect.GetLevelUpPower());
+            .ForEach(effect => effect.Power += effect.GetLevelUpPower());
     }
 }

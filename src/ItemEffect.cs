@@ -72,7 +72,7 @@ public class ItemEffect : IUFSerializable
     }
 
     /// <summary>What this stat adds to the price of what carries it: metal, crystals, artifacts.</summary>
-    public virtual List<ItemEffect> GetPrice()
+    public List<ItemEffect> GetPrice()
     {
         var price = new List<ItemEffect>();
         var resources = new[] { EffectType.METAL, EffectType.CRYSTALS, EffectType.ARTIFACTS };

@@ -45,15 +45,11 @@ public class PlanetaryBuildingController : PlanetaryBuildingControllerBase
     }
 
     /// <summary>
-    /// The owner pays the price of the current level, then the level rises. Buildings past
-    /// MAX_WEAPON_LEVEL (the last level GetEffectiveness knows) are left as they are.
+    /// The owner pays the price of the current level, then the level rises.
     /// </summary>
     public override void UpgradeBuilding(PlanetaryBuildingViewModel planetaryBuilding)
     {
         base.UpgradeBuilding(planetaryBuilding);
-
-        if (planetaryBuilding.Level > Consts.MAX_WEAPON_LEVEL)
-            return;
 
         var fleet = planetaryBuilding.Planet.FleetOwner;
         fleet.Stats.SubstractStats(planetaryBuilding.GetCraftingPrice());

@@ -1,12 +1,12 @@
 public enum QuestLocation
 {
-    TRIANGULUM, ORION, CYGNUS, ANDROMEDA
+    TRIANGULUM, ORION
 }
 
 /// <summary>Shape of the map cells reserved for a mission's systems (GalaxyController.reserveOnMatrixForMission).</summary>
 public enum QuestMapRouteType
 {
-    SQUARE, LINE_X, LINE_Y, DIAGONAL
+    SQUARE, LINE_X, DIAGONAL
 }
 
 public enum PlanetRelativeLocation

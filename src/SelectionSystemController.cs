@@ -18,7 +18,7 @@ public class SelectionSystemController : SelectionSystemControllerBase
         base.SelectStellarSystem(selectionSystem, arg);
         ClearSelection(selectionSystem);
         selectionSystem.SelectedStellarSystem = arg;
-        if (arg != null) arg.Controller.ExecuteCommand(arg.Select);
+        arg.Controller.ExecuteCommand(arg.Select);
     }
 
     public override void SelectExplorableBody(SelectionSystemViewModel selectionSystem, ExplorableBodyViewModel arg)
@@ -26,7 +26,7 @@ public class SelectionSystemController : SelectionSystemControllerBase
         base.SelectExplorableBody(selectionSystem, arg);
         ClearSelection(selectionSystem);
         selectionSystem.SelectedExplorableBody = arg;
-        if (arg != null) arg.Controller.ExecuteCommand(arg.Select);
+        arg.Controller.ExecuteCommand(arg.Select);
     }
 
     public override void SelectFleet(SelectionSystemViewModel selectionSystem, FleetViewModel arg)
@@ -34,7 +34,7 @@ public class SelectionSystemController : SelectionSystemControllerBase
         base.SelectFleet(selectionSystem, arg);
         ClearSelection(selectionSystem);
         selectionSystem.SelectedFleet = arg;
-        if (arg != null) arg.Controller.ExecuteCommand(arg.Select);
+        arg.Controller.ExecuteCommand(arg.Select);
     }
 
     public override void SelectShip(SelectionSystemViewModel selectionSystem, ShipViewModel arg)
@@ -42,7 +42,7 @@ public class SelectionSystemController : SelectionSystemControllerBase
         base.SelectShip(selectionSystem, arg);
         ClearSelection(selectionSystem);
         selectionSystem.SelectedShip = arg;
-        if (arg != null) arg.Controller.ExecuteCommand(arg.Select);
+        arg.Controller.ExecuteCommand(arg.Select);
     }
 
     private void ClearSelection(SelectionSystemViewModel selectionSystem)

@@ -4,8 +4,6 @@ public class ShipQueueItem
     public ShipViewModel Ship { get; set; }
     public int TurnStep { get; set; }
 
-    public ShipQueueItem() {}
-
     public ShipQueueItem(ShipViewModel ship, int turnStep)
     {
         Ship = ship;

@@ -33,7 +33,7 @@ public class StellarDate : IUFSerializable
 
     public bool isSameDate(StellarDate other)
     {
-        return other != null && other.Day == Day;
+        return other.Day == Day;
     }
 
     public override string ToString()

@@ -64,12 +64,9 @@ public class TravelSceneManager : TravelSceneManagerBase
             galaxy.QuestBegin = quest.Num;
             galaxy.QuestEnd = quest.Num;
             GameRootManager.GeneratedGalaxies.Add(galaxy);
+            galaxy.Controller.ExecuteCommand(galaxy.Generate);
         }
         GameRootManager.Galaxy = galaxy;
-
-        // Generate fills an empty galaxy only; it cannot run again on one that has systems.
-        if (!galaxy.Systems.Any())
-            galaxy.Controller.ExecuteCommand(galaxy.Generate);
 
         quest.Controller.ExecuteCommand(quest.StartQuest, galaxy);
         GameRootManager.PlayerFleet.Ships.ForEach(ship => ship.Controller.ExecuteCommand(ship.QuestStart));

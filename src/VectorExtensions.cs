@@ -17,6 +17,6 @@ public static class VectorExtensions
     public static bool IsCursorOnUI(this Vector3 screenPoint, Camera uiCamera, LayerMask uiMask)
     {
         RaycastHit hit;
-        return uiCamera != null && Physics.Raycast(uiCamera.ScreenPointToRay(screenPoint), out hit, Mathf.Infinity, uiMask);
+        return Physics.Raycast(uiCamera.ScreenPointToRay(screenPoint), out hit, Mathf.Infinity, uiMask);
     }
 }

@@ -10,7 +10,6 @@ public class WeaponItemController : WeaponItemControllerBase
     protected override void ImproveStats(ItemViewModel item)
     {
         base.ImproveStats(item);
-        var projectile = ((WeaponItemViewModel)item).ProjectileEffects;
-        if (projectile != null) projectile.Damage.ForEach(effect => effect.Power += effect.GetLevelUpPower());
+        ((WeaponItemViewModel)item).ProjectileEffects.Damage.ForEach(effect => effect.Power += effect.GetLevelUpPower());
     }
 }

@@ -1,5 +1,5 @@
 /// <summary>XML shapes of effects shared by every data file: &lt;x&gt;&lt;type&gt;METAL&lt;/type&gt;&lt;power&gt;10&lt;/power&gt;&lt;/x&gt;.</summary>
-public partial class XmlStatusHolder
+public class XmlStatusHolder
 {
     public class XmlItemEffect
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class ConstraintBaseClass : MonoBehaviour { public Transform target; }
 
-public class TransformConstraint : ConstraintBaseClass { public bool constrainPosition = true, constrainRotation; }
+public class TransformConstraint : ConstraintBaseClass { public bool constrainPosition, constrainRotation; }
 
 public class SmoothTransformConstraint : TransformConstraint { public float positionMaxSpeed; }
 

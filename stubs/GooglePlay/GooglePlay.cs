@@ -12,8 +12,8 @@ public class GooglePlayerTemplate { }
 
 public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 {
-    public static Action ActionPlayerConnected = delegate { };
-    public static Action<GooglePlayConnectionResult> ActionConnectionResultReceived = delegate { };
+    public static Action ActionPlayerConnected;
+    public static Action<GooglePlayConnectionResult> ActionConnectionResultReceived;
 
     public static GPConnectionState state { get { return GPConnectionState.STATE_DISCONNECTED; } }
 

@@ -3,6 +3,5 @@ using UnityEngine;
 
 public class HUDText : MonoBehaviour
 {
-    /// <summary>Shows prefix + value in colour c for stayDuration seconds.</summary>
     public void Add(object value, Color c, float stayDuration, string prefix = "") { }
 }

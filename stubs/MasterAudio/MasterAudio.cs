@@ -14,10 +14,10 @@ namespace DarkTonic.MasterAudio
 
         void Awake() { Instance = this; }
 
-        public static bool PlaySoundAndForget(string sType) { return false; }
-        public static PlaySoundResult PlaySound3DAtTransform(string sType, Transform sourceTrans) { return new PlaySoundResult(); }
-        public static bool PlaySound3DAtTransformAndForget(string sType, Transform sourceTrans) { return false; }
-        public static bool PlaySound3DFollowTransformAndForget(string sType, Transform sourceTrans) { return false; }
+        public static void PlaySoundAndForget(string sType) { }
+        public static void PlaySound3DAtTransform(string sType, Transform sourceTrans) { }
+        public static void PlaySound3DAtTransformAndForget(string sType, Transform sourceTrans) { }
+        public static void PlaySound3DFollowTransformAndForget(string sType, Transform sourceTrans) { }
         public static void StartPlaylist(string playlistName) { }
         public static void StopAllOfSound(string sType) { }
     }

@@ -14,8 +14,6 @@ public class UIButton : MonoBehaviour
     public string normalSprite;
     public Sprite normalSprite2D;
 
-    void Awake() { if (tweenTarget == null) tweenTarget = gameObject; }
-
     void OnClick()
     {
         if (!isEnabled) return;
@@ -61,14 +59,14 @@ public class UIInput : MonoBehaviour
 public class UITable : MonoBehaviour
 {
     public bool repositionNow;
-    public void Reposition() { repositionNow = false; }
+    public void Reposition() { }
 }
 
 public class UIGrid : MonoBehaviour
 {
     public bool repositionNow;
-    public float cellWidth = 200f, cellHeight = 200f;
-    public void Reposition() { repositionNow = false; }
+    public float cellWidth, cellHeight;
+    public void Reposition() { }
 }
 
 public class UIScrollView : MonoBehaviour { public void ResetPosition() { } }

@@ -15,7 +15,7 @@ public class EventDelegate
     readonly MethodInfo method;
 
     /// <summary>One entry per parameter of the named method, filled by the caller.</summary>
-    public Parameter[] parameters = new Parameter[0];
+    public Parameter[] parameters;
 
     public EventDelegate(Callback callback) { this.callback = callback; }
 
@@ -23,15 +23,14 @@ public class EventDelegate
     {
         this.target = target;
         method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        if (method == null) Debug.LogError("EventDelegate: no method " + methodName + " on " + target.GetType().Name);
-        else parameters = method.GetParameters().Select(p => new Parameter()).ToArray();
+        parameters = method.GetParameters().Select(p => new Parameter()).ToArray();
     }
 
     /// <summary>Runs the callback, or the method unless its target was destroyed.</summary>
     public void Execute()
     {
         if (callback != null) callback();
-        else if (method != null && target != null) method.Invoke(target, parameters.Select(p => p.value).ToArray());
+        else if (target != null) method.Invoke(target, parameters.Select(p => p.value).ToArray());
     }
 
     public static void Execute(List<EventDelegate> list)
@@ -41,17 +40,12 @@ public class EventDelegate
 
     public static void Add(List<EventDelegate> list, EventDelegate ev) { list.Add(ev); }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        var ev = new EventDelegate(callback);
-        list.Add(ev);
-        return ev;
-    }
+    public static void Add(List<EventDelegate> list, Callback callback) { list.Add(new EventDelegate(callback)); }
 
     /// <summary>Replaces whatever the list held.</summary>
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    public static void Set(List<EventDelegate> list, Callback callback)
     {
         list.Clear();
-        return Add(list, callback);
+        Add(list, callback);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's tweeners and 2D sprite animation: they advance on the engine's frames, set the value on the widget (or panel) and run onFinished at the end.
+// Stand-in for NGUI's tweeners and 2D sprite animation: tweeners advance on the engine's frames, set the value on the widget and run onFinished at the end; the animation shows nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -43,14 +43,8 @@ public class TweenAlpha : UITweener
 {
     public float from = 1f, to = 1f;
 
-    float Value
-    {
-        get { var w = GetComponent<UIWidget>(); if (w != null) return w.alpha; var p = GetComponent<UIPanel>(); return p != null ? p.alpha : 1f; }
-        set { var w = GetComponent<UIWidget>(); if (w != null) w.alpha = value; var p = GetComponent<UIPanel>(); if (p != null) p.alpha = value; }
-    }
-
-    public override void SetStartToCurrentValue() { from = Value; }
-    protected override void Sample(float f) { Value = from + (to - from) * f; }
+    public override void SetStartToCurrentValue() { var w = GetComponent<UIWidget>(); if (w != null) from = w.alpha; }
+    protected override void Sample(float f) { var w = GetComponent<UIWidget>(); if (w != null) w.alpha = from + (to - from) * f; }
 }
 
 public class TweenColor : UITweener
@@ -69,36 +63,11 @@ public class TweenHeight : UITweener
     protected override void Sample(float f) { var w = GetComponent<UIWidget>(); if (w != null) w.height = Mathf.RoundToInt(from + (to - from) * f); }
 }
 
-/// <summary>Shows its frames one after another on the UI2DSprite beside it, once, at framesPerSecond.</summary>
 public class UI2DSpriteAnimation : MonoBehaviour
 {
     public Sprite[] frames;
-    public int framesPerSecond = 20;
 
-    bool playing = true;
-    float time;
-
-    public void Play() { playing = true; }
-    public void Pause() { playing = false; }
-
-    public void ResetToBeginning()
-    {
-        time = 0f;
-        Show(0);
-    }
-
-    void Update()
-    {
-        if (!playing || frames == null || frames.Length == 0) return;
-        time += Time.deltaTime;
-        var frame = System.Math.Min(Mathf.FloorToInt(time * framesPerSecond), frames.Length - 1);
-        Show(frame);
-        if (frame == frames.Length - 1) playing = false;
-    }
-
-    void Show(int frame)
-    {
-        var sprite = GetComponent<UI2DSprite>();
-        if (sprite != null && frames != null && frame < frames.Length) sprite.sprite2D = frames[frame];
-    }
+    public void Play() { }
+    public void Pause() { }
+    public void ResetToBeginning() { }
 }

@@ -5,7 +5,7 @@ public class UIWidget : MonoBehaviour
 {
     public enum Pivot { Center }
 
-    public class AnchorPoint { public Transform target; public int absolute; }
+    public class AnchorPoint { public int absolute; }
 
     public Color color = Color.white;
     public int width = 100, height = 100;
@@ -23,18 +23,9 @@ public class UIWidget : MonoBehaviour
 
     public void SetDimensions(int w, int h) { width = w; height = h; }
 
-    /// <summary>Fits the box collider, if any, to the widget's size.</summary>
-    public void ResizeCollider()
-    {
-        var box = GetComponent<BoxCollider>();
-        if (box != null) box.size = new Vector3(width, height, 0f);
-    }
-
-    public void SetAnchor(Transform t) { leftAnchor.target = rightAnchor.target = bottomAnchor.target = topAnchor.target = t; }
-
-    /// <summary>Takes the size spanned by the anchors' offsets.</summary>
-    public void UpdateAnchors() { SetDimensions(rightAnchor.absolute - leftAnchor.absolute, topAnchor.absolute - bottomAnchor.absolute); }
-
+    public void ResizeCollider() { }
+    public void SetAnchor(Transform t) { }
+    public void UpdateAnchors() { }
     public void SetDirty() { }
     public void Invalidate(bool includeChildren) { }
     public void Update() { }
@@ -60,4 +51,4 @@ public class UIPanel : MonoBehaviour
     public void Update() { }
 }
 
-public class UIRoot : MonoBehaviour { public int manualHeight = 720, maximumHeight = 1536; }
+public class UIRoot : MonoBehaviour { public int manualHeight, maximumHeight; }

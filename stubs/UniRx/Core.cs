@@ -16,10 +16,7 @@ namespace UniRx
         void OnCompleted();
     }
 
-    public interface ICancelable : IDisposable
-    {
-        bool IsDisposed { get; }
-    }
+    public interface ICancelable : IDisposable { }
 
     public static class Stubs
     {
@@ -35,13 +32,11 @@ namespace UniRx
             return new AnonymousObserver<T>(onNext, onError, onCompleted);
         }
 
-        /// <summary>Passes calls on until the first OnError or OnCompleted.</summary>
         class AnonymousObserver<T> : IObserver<T>
         {
             readonly Action<T> onNext;
             readonly Action<Exception> onError;
             readonly Action onCompleted;
-            bool stopped;
 
             public AnonymousObserver(Action<T> onNext, Action<Exception> onError, Action onCompleted)
             {
@@ -50,49 +45,36 @@ namespace UniRx
                 this.onCompleted = onCompleted;
             }
 
-            public void OnNext(T value) { if (!stopped) onNext(value); }
-            public void OnError(Exception error) { if (stopped) return; stopped = true; onError(error); }
-            public void OnCompleted() { if (stopped) return; stopped = true; onCompleted(); }
+            public void OnNext(T value) => onNext(value);
+            public void OnError(Exception error) => onError(error);
+            public void OnCompleted() => onCompleted();
         }
     }
 
-    /// <summary>Hot stream: each value goes to the observers subscribed at that moment.</summary>
+    /// <summary>Hot stream: each value goes to the observers subscribed at that moment; OnError and OnCompleted end every subscription.</summary>
     public class Subject<T> : IObservable<T>, IObserver<T>
     {
         readonly List<IObserver<T>> observers = new List<IObserver<T>>();
-        bool stopped;
-        Exception error;
 
         public void OnNext(T value)
         {
-            if (stopped) return;
             foreach (var o in observers.ToArray()) o.OnNext(value);
         }
 
         public void OnError(Exception error)
         {
-            if (stopped) return;
-            stopped = true;
-            this.error = error;
             foreach (var o in observers.ToArray()) o.OnError(error);
             observers.Clear();
         }
 
         public void OnCompleted()
         {
-            if (stopped) return;
-            stopped = true;
             foreach (var o in observers.ToArray()) o.OnCompleted();
             observers.Clear();
         }
 
         public IDisposable Subscribe(IObserver<T> observer)
         {
-            if (stopped)
-            {
-                if (error != null) observer.OnError(error); else observer.OnCompleted();
-                return Disposable.Empty;
-            }
             observers.Add(observer);
             return Disposable.Create(() => observers.Remove(observer));
         }

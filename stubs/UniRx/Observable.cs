@@ -12,7 +12,7 @@ namespace UniRx
         {
             readonly Func<IObserver<T>, IDisposable> subscribe;
             public AnonymousObservable(Func<IObserver<T>, IDisposable> subscribe) { this.subscribe = subscribe; }
-            public IDisposable Subscribe(IObserver<T> observer) => subscribe(observer) ?? Disposable.Empty;
+            public IDisposable Subscribe(IObserver<T> observer) => subscribe(observer);
         }
 
         public static IObservable<T> Create<T>(Func<IObserver<T>, IDisposable> subscribe) => new AnonymousObservable<T>(subscribe);
@@ -31,10 +31,7 @@ namespace UniRx
             {
                 begin(ar =>
                 {
-                    T result;
-                    try { result = end(ar); }
-                    catch (Exception e) { o.OnError(e); return; }
-                    o.OnNext(result);
+                    o.OnNext(end(ar));
                     o.OnCompleted();
                 }, null);
                 return Disposable.Empty;
@@ -62,31 +59,15 @@ namespace UniRx
             return subscription;
         });
 
-        /// <summary>The first value, then completion; an error if the source completes empty.</summary>
-        public static IObservable<T> First<T>(this IObservable<T> source) => Create<T>(o =>
-        {
-            bool done = false;
-            var subscription = new SingleAssignmentDisposable();
-            subscription.Disposable = source.Subscribe(Observer.Create<T>(x =>
-            {
-                if (done) return;
-                done = true;
-                o.OnNext(x);
-                o.OnCompleted();
-                subscription.Dispose();
-            }, o.OnError, () => { if (!done) o.OnError(new InvalidOperationException("sequence is empty")); }));
-            return subscription;
-        });
+        /// <summary>The first value, then completion.</summary>
+        public static IObservable<T> First<T>(this IObservable<T> source) => source.Take(1);
 
         public static IObservable<T> TakeWhile<T>(this IObservable<T> source, Func<T, bool> predicate) => Create<T>(o =>
         {
-            bool done = false;
             var subscription = new SingleAssignmentDisposable();
             subscription.Disposable = source.Subscribe(Observer.Create<T>(x =>
             {
-                if (done) return;
                 if (predicate(x)) { o.OnNext(x); return; }
-                done = true;
                 o.OnCompleted();
                 subscription.Dispose();
             }, o.OnError, o.OnCompleted));
@@ -159,11 +140,7 @@ namespace UniRx
             T latest = default(T);
             bool has = false;
             float due = 0;
-            var subscription = source.Subscribe(Observer.Create<T>(x => { latest = x; has = true; due = dueFromNow(); }, o.OnError, () =>
-            {
-                if (has) { has = false; o.OnNext(latest); }
-                o.OnCompleted();
-            }));
+            var subscription = source.Subscribe(Observer.Create<T>(x => { latest = x; has = true; due = dueFromNow(); }, o.OnError, o.OnCompleted));
             var timer = FrameClock.OnUpdate(() =>
             {
                 if (!has || !isDue(due)) return;
@@ -173,18 +150,14 @@ namespace UniRx
             return Disposable.Create(() => { subscription.Dispose(); timer.Dispose(); });
         });
 
-        /// <summary>Every notification shifted by <paramref name="dueTime"/> of game time.</summary>
+        /// <summary>Every value shifted by <paramref name="dueTime"/> of game time.</summary>
         public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime) => Create<T>(o =>
         {
-            var queue = new Queue<KeyValuePair<float, Action>>();
-            float delay = (float)dueTime.TotalSeconds;
-            var subscription = source.Subscribe(Observer.Create<T>(
-                x => queue.Enqueue(new KeyValuePair<float, Action>(Time.time + delay, () => o.OnNext(x))),
-                o.OnError,
-                () => queue.Enqueue(new KeyValuePair<float, Action>(Time.time + delay, o.OnCompleted))));
+            var queue = new Queue<(float due, T value)>();
+            var subscription = source.Subscribe(Observer.Create<T>(x => queue.Enqueue((Time.time + (float)dueTime.TotalSeconds, x)), o.OnError, o.OnCompleted));
             var timer = FrameClock.OnUpdate(() =>
             {
-                while (queue.Count > 0 && queue.Peek().Key <= Time.time) queue.Dequeue().Value();
+                while (queue.Count > 0 && queue.Peek().due <= Time.time) o.OnNext(queue.Dequeue().value);
             });
             return Disposable.Create(() => { subscription.Dispose(); timer.Dispose(); });
         });

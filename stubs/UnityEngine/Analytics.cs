@@ -4,15 +4,10 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok }
-
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
-        {
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) =>
             Debug.Log("Analytics " + customEventName + (eventData == null ? "" : " {" + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value)) + "}"));
-            return AnalyticsResult.Ok;
-        }
     }
 }
 
@@ -20,6 +15,6 @@ namespace UnityEngine.CrashLog
 {
     public static class CrashReporting
     {
-        public static void Init(string cloudProjectId, string appVersion = "", string userMetadata = "") { }
+        public static void Init(string cloudProjectId, string appVersion, string userMetadata) { }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         }
 
         public static string loadedLevelName { get; internal set; } = "";
-        public static int loadedLevel { get; internal set; }
 
         /// <summary>At the end of the frame: destroys every root object not kept by DontDestroyOnLoad.</summary>
         public static void LoadLevel(string name) => EngineHost.RequestLevel(name, -1, false);
@@ -24,7 +23,7 @@ namespace UnityEngine
         public static void Quit() => EngineHost.QuitRequested = true;
     }
 
-    public enum ColorSpace { Uninitialized = -1, Gamma = 0, Linear = 1 }
+    public enum ColorSpace { Gamma, Linear }
 
     public static class QualitySettings
     {

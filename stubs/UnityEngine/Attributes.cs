@@ -3,8 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.All)] public sealed class HideInInspector : Attribute { }
+    public sealed class SerializeField : Attribute { }
+    public sealed class HideInInspector : Attribute { }
     public sealed class ExecuteInEditMode : Attribute { }
     public sealed class DisallowMultipleComponent : Attribute { }
 

@@ -14,6 +14,7 @@ namespace UnityEngine
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static (string name, int index, bool additive)? pendingLevel;
         static string resourcesPath;
+        const float FrameTime = 1 / 30f;
         internal static bool resetting;
 
         /// <summary>Folder holding the data files (text assets); by default the first "Resources" folder found walking up from the current directory.</summary>
@@ -33,14 +34,16 @@ namespace UnityEngine
         public static bool QuitRequested { get; set; }
 
         /// <summary>One frame: pending Start, FixedUpdate steps, Update, coroutines, Invoke timers, LateUpdate, end-of-frame coroutines, deferred Destroy, a pending level load.</summary>
-        public static void Frame(float deltaTime = 1 / 30f)
+        public static void Frame()
         {
             Time.frameCount++;
-            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            for (int i = 0; i < 10 && Live().Any(b => !b.started); i++)
-                foreach (var b in Live().Where(b => !b.started).ToArray())
-                    if (b.live && !b.started) { b.started = true; Messages.Call(b, "Start"); }
+            for (MonoBehaviour b; (b = behaviours.FirstOrDefault(x => x.live && !x.started)) != null;)
+            {
+                b.started = true;
+                Messages.Call(b, "Start");
+            }
             float frameDelta = Time.deltaTime;
             Time.deltaTime = Time.fixedDeltaTime;
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
@@ -54,8 +57,8 @@ namespace UnityEngine
             Resume(Coroutine.Wait.Frame);
             foreach (var i in invokes.Where(i => Time.time >= i.time).ToArray())
             {
-                if (i.rate > 0) i.time += i.rate; else invokes.Remove(i);
-                if (!i.owner.destroyed && !Messages.Call(i.owner, i.method)) Debug.LogError("Trying to Invoke method: " + i.method + " couldn't be called.");
+                invokes.Remove(i);
+                if (!Messages.Call(i.owner, i.method)) Debug.LogError("Trying to Invoke method: " + i.method + " couldn't be called.");
             }
             Send("LateUpdate");
             Resume(Coroutine.Wait.EndOfFrame);
@@ -65,10 +68,10 @@ namespace UnityEngine
             LoadPendingLevel();
         }
 
-        /// <summary>Turns frames of <paramref name="deltaTime"/> until that many seconds (unscaled) have passed.</summary>
-        public static void Run(float seconds, float deltaTime = 1 / 30f)
+        /// <summary>Turns frames until that many seconds (unscaled) have passed.</summary>
+        public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds - 1e-4f; t += deltaTime) Frame(deltaTime);
+            for (float t = 0; t < seconds - 1e-4f; t += FrameTime) Frame();
         }
 
         /// <summary>Drops every object, as a new run of the program would (no OnDisable/OnDestroy), and clears the engine's static state (the resources and save folders stay as set).</summary>
@@ -85,16 +88,12 @@ namespace UnityEngine
             pendingLevel = null;
             QuitRequested = false;
             Time.Reset();
-            Application.loadedLevel = 0;
             Application.loadedLevelName = "";
             QualitySettings.level = QualitySettings.DefaultLevel;
             Resources.cache.Clear();
             PlayerPrefs.Reload();
             Random.InitState(System.Environment.TickCount);
-            Cursor.visible = true;
         }
-
-        static IEnumerable<MonoBehaviour> Live() => behaviours.Where(b => b.live);
 
         static void Send(string message)
         {
@@ -121,7 +120,6 @@ namespace UnityEngine
             if (!additive)
                 foreach (var g in objects.Where(g => g.transform.parent == null && !g.dontDestroy).ToArray()) g.DestroyNow();
             Application.loadedLevelName = name;
-            Application.loadedLevel = index;
             foreach (var b in behaviours.ToArray())
                 if (b.live) Messages.Call(b, "OnLevelWasLoaded", index, true);
         }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's GameObject: components, active state with OnEnable/OnDisable propagation, Find, SendMessage.
+// Stand-in for UnityEngine's GameObject: components, active state with Awake/OnEnable/OnDisable propagation, Find, SendMessage.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +23,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -61,60 +60,36 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InChildren(includeInactive).OfType<T>().ToArray();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => InChildren(includeInactive).Where(type.IsInstanceOfType).ToArray();
-        public T GetComponentInParent<T>() => InParents().OfType<T>().FirstOrDefault();
-        public Component GetComponentInParent(Type type) => InParents().FirstOrDefault(type.IsInstanceOfType);
-
-        /// <summary>Components of this object and its descendants, depth first; inactive objects only if asked.</summary>
-        IEnumerable<Component> InChildren(bool includeInactive)
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+        public T[] GetComponentsInChildren<T>() => InChildren().OfType<T>().ToArray();
+        public T GetComponentInParent<T>()
         {
-            if (!includeInactive && !activeInHierarchy) return Enumerable.Empty<Component>();
-            return components.Concat(transform.children.SelectMany(c => c.gameObject.InChildren(includeInactive))).ToList();
+            var c = components.OfType<T>().FirstOrDefault();
+            return c != null || transform.parent == null ? c : transform.parent.gameObject.GetComponentInParent<T>();
         }
 
-        IEnumerable<Component> InParents()
-        {
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var c in t.gameObject.components) yield return c;
-        }
+        /// <summary>Components of this object and its active descendants, depth first.</summary>
+        IEnumerable<Component> InChildren() =>
+            activeInHierarchy ? components.Concat(transform.children.SelectMany(c => c.gameObject.InChildren())).ToList() : Enumerable.Empty<Component>();
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Messages.Send(components.OfType<MonoBehaviour>().ToArray(), methodName, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
+        public void SendMessage(string methodName) => SendMessage(methodName, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, SendMessageOptions options) => Messages.Send(components.OfType<MonoBehaviour>(), methodName, null, options);
 
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Messages.Send(GetComponentsInChildren<MonoBehaviour>(), methodName, parameter) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        /// <summary>Finds an active object by name, or by a path of names separated by '/'.</summary>
+        /// <summary>Finds an active object by its path from a root, "/Root/Child" (the form src uses).</summary>
         public static GameObject Find(string name)
         {
-            var parts = name.Split(new[] { '/' }, 2);
-            bool rooted = name.StartsWith("/");
-            if (rooted) parts = name.Substring(1).Split(new[] { '/' }, 2);
-            foreach (var g in EngineHost.objects)
+            var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+            foreach (var g in EngineHost.objects.Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
             {
-                if (g.name != parts[0] || !g.activeInHierarchy || (rooted && g.transform.parent != null)) continue;
                 var found = parts.Length == 1 ? g : g.transform.Find(parts[1])?.gameObject;
                 if (found != null && found.activeInHierarchy) return found;
             }
             return null;
         }
 
-        public static GameObject FindGameObjectWithTag(string tag) => EngineHost.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+        /// <summary>Nothing is tagged: tags come from the editor's scenes and prefabs.</summary>
+        public static GameObject FindGameObjectWithTag(string tag) => null;
 
         internal override void DestroyNow()
         {

@@ -6,7 +6,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => false;
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Cursor
     {

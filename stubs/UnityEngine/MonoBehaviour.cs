@@ -51,10 +51,10 @@ namespace UnityEngine
         }
 
         public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Messages.Find(GetType(), methodName, value != null);
-            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), methodName);
+            var m = Messages.Find(GetType(), methodName, false);
+            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
         }
 
         Coroutine StartCoroutine(IEnumerator routine, string methodName)
@@ -79,42 +79,38 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) =>
-            EngineHost.invokes.Add(new Invocation { owner = this, method = methodName, time = Time.time + time, rate = -1 });
+            EngineHost.invokes.Add(new Invocation { owner = this, method = methodName, time = Time.time + time });
     }
 
     internal class Invocation
     {
         public MonoBehaviour owner;
         public string method;
-        public float time, rate;
+        public float time;
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public class AsyncOperation : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
+    public sealed class WaitForFixedUpdate { }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
-        internal enum Wait { Frame, Time, EndOfFrame, Fixed, Routine }
+        internal enum Wait { Frame, Time, EndOfFrame, Fixed }
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal string methodName;
-        internal Wait wait;
-        internal int frame;
-        internal float until;
-        internal Coroutine waitOn;
-        internal bool done;
+        Wait wait;
+        int frame;
+        float until;
+        bool done;
 
         /// <summary>Runs the routine to its next yield and records what it waits for.</summary>
         internal void Step()
         {
-            if (done) return;
             if (owner.destroyed) { Finish(); return; }
             try
             {
@@ -122,19 +118,16 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Debug.LogException(e);
+                Debug.LogError(e);
                 Finish();
                 return;
             }
             frame = Time.frameCount + 1;
-            waitOn = null;
             switch (routine.Current)
             {
                 case WaitForSeconds w: wait = Wait.Time; until = Time.time + w.seconds; break;
                 case WaitForEndOfFrame _: wait = Wait.EndOfFrame; break;
                 case WaitForFixedUpdate _: wait = Wait.Fixed; break;
-                case Coroutine c: wait = Wait.Routine; waitOn = c; break;
-                case IEnumerator e: wait = Wait.Routine; waitOn = owner.StartCoroutine(e); break;
                 default: wait = Wait.Frame; break;
             }
         }
@@ -145,7 +138,6 @@ namespace UnityEngine
             if (done) return false;
             switch (wait)
             {
-                case Wait.Routine: return phase == Wait.Frame && (waitOn == null || waitOn.done);
                 case Wait.Time: return phase == Wait.Frame && Time.frameCount >= frame && Time.time >= until;
                 case Wait.Frame: return phase == Wait.Frame && Time.frameCount >= frame;
                 default: return phase == wait;
@@ -154,10 +146,8 @@ namespace UnityEngine
 
         internal void Finish()
         {
-            if (done) return;
             done = true;
             EngineHost.coroutines.Remove(this);
-            foreach (var parent in EngineHost.coroutines.Where(p => p.waitOn == this).ToArray()) parent.Step();
         }
     }
 
@@ -186,21 +176,21 @@ namespace UnityEngine
             if (m == null) return false;
             try
             {
-                var result = m.Invoke(b, m.GetParameters().Length == 1 ? new[] { argument } : null);
-                if (result is IEnumerator routine && name == "Start") b.StartCoroutine(routine);
+                m.Invoke(b, m.GetParameters().Length == 1 ? new[] { argument } : null);
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException);
+                Debug.LogError(e.InnerException);
             }
             return true;
         }
 
-        internal static bool Send(IEnumerable<MonoBehaviour> receivers, string name, object argument)
+        /// <summary>SendMessage and BroadcastMessage: calls the message on each receiver that has it.</summary>
+        internal static void Send(IEnumerable<MonoBehaviour> receivers, string name, object argument, SendMessageOptions options)
         {
             bool any = false;
-            foreach (var b in receivers) any |= Call(b, name, argument, argument != null);
-            return any;
+            foreach (var b in receivers.ToArray()) any |= Call(b, name, argument, argument != null);
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
         }
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine's Object: names, Unity-style == null for destroyed objects, Instantiate (deep copy), Destroy, Find.
+// Stand-in for UnityEngine's Object: names, Unity-style == null for destroyed objects, Instantiate (a copy), Destroy, FindObjectOfType.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -33,45 +32,45 @@ namespace UnityEngine
         }
         internal virtual void DestroyNow() => destroyed = true;
 
-        public static void DontDestroyOnLoad(Object target)
+        /// <summary>Keeps a root object through level loads.</summary>
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).dontDestroy = true;
+
+        public static Object FindObjectOfType(Type type) =>
+            EngineHost.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+
+        public static T Instantiate<T>(T original) where T : Object => (T)(Object)Clone(original as GameObject, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)(Object)Clone(original as GameObject, position, rotation);
+
+        /// <summary>
+        /// Copies a prefab (every caller passes a GameObject): its hierarchy, and its components' serialized fields
+        /// (shallow; references into the copied tree point at the copies).
+        /// </summary>
+        static GameObject Clone(GameObject source, Vector3? position, Quaternion? rotation)
         {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroy = true;
-        }
-
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type type) => EngineHost.objects.Where(g => g.activeInHierarchy)
-            .SelectMany(g => type.IsInstanceOfType(g) ? new Object[] { g } : g.components.Where(type.IsInstanceOfType).ToArray<Object>()).ToArray();
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
-
-        static Object Clone(Object original, Vector3? position, Quaternion? rotation)
-        {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            var source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                var copy = (Object)original.MemberwiseClone();
-                copy._name = original.name + "(Clone)";
-                return copy;
-            }
             var map = new Dictionary<Object, Object>();
             var root = CloneTree(source, null, map);
             foreach (var pair in map)
-                if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
+                if (pair.Key is Component from && !(from is Transform))
+                {
+                    if (from is Behaviour b) ((Behaviour)pair.Value)._enabled = b._enabled;
+                    foreach (var f in SerializedFields(from.GetType()))
+                    {
+                        var v = f.GetValue(from);
+                        f.SetValue(pair.Value, v is Object o && map.TryGetValue(o, out var copy) ? copy : v);
+                    }
+                }
             root.name = source.name + "(Clone)";
             root.transform.localPosition = position ?? source.transform.position;
             root.transform.localRotation = rotation ?? source.transform.rotation;
             foreach (var pair in map)
                 if (pair.Key is GameObject g) ((GameObject)pair.Value).activeSelf = g.activeSelf;
             if (root.activeInHierarchy) root.Propagate(true);
-            return map[original];
+            return root;
         }
 
         static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var clone = new GameObject(source.name) { activeSelf = false, layer = source.layer, tag = source.tag };
+            var clone = new GameObject(source.name) { activeSelf = false, layer = source.layer };
             map[source] = clone;
             map[source.transform] = clone.transform;
             var t = clone.transform;
@@ -86,9 +85,8 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<Type, FieldInfo[]> serializedFields = new Dictionary<Type, FieldInfo[]>();
-        static readonly object Skip = new object();
 
-        /// <summary>Fields Unity would serialize: public or [SerializeField] (plus auto-property backing fields, and every field of engine types).</summary>
+        /// <summary>Fields Unity would serialize: public or [SerializeField] (plus auto-property backing fields, which hold the engine components' values).</summary>
         static FieldInfo[] SerializedFields(Type type)
         {
             if (serializedFields.TryGetValue(type, out var fields)) return fields;
@@ -96,7 +94,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)
-                        || f.Name.EndsWith("k__BackingField") || t.Namespace == "UnityEngine")));
+                        || f.Name.EndsWith("k__BackingField"))));
             return serializedFields[type] = list.ToArray();
         }
 
@@ -120,56 +118,5 @@ namespace UnityEngine
 
         static bool IsSerializableClass(Type t) => t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false)
             && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
-
-        static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
-        {
-            if (from is Behaviour b) ((Behaviour)to)._enabled = b._enabled;
-            foreach (var f in SerializedFields(from.GetType()))
-            {
-                var v = CopyValue(f.GetValue(from), map, depth);
-                if (v != Skip) f.SetValue(to, v);
-            }
-        }
-
-        static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
-        {
-            switch (v)
-            {
-                case null: return null;
-                case Object o: return map.TryGetValue(o, out var m) ? m : o;
-                case string _: return v;
-                case Delegate _: return Skip;
-            }
-            var type = v.GetType();
-            if (type.IsValueType) return v;
-            if (depth >= 7) return Skip;
-            if (v is Array a && type.GetArrayRank() == 1)
-            {
-                var copy = Array.CreateInstance(type.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++)
-                {
-                    var e = CopyValue(a.GetValue(i), map, depth + 1);
-                    if (e == Skip) return Skip;
-                    copy.SetValue(e, i);
-                }
-                return copy;
-            }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var copy = (IList)Activator.CreateInstance(type);
-                foreach (var item in (IList)v)
-                {
-                    var e = CopyValue(item, map, depth + 1);
-                    if (e == Skip) return Skip;
-                    copy.Add(e);
-                }
-                return copy;
-            }
-            if (!type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace?.StartsWith("System") == true) return Skip;
-            var obj = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
-            CopyFields(v, obj, map, depth + 1);
-            return obj;
-        }
     }
 }

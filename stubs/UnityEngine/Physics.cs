@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics (Physics, Ray, RaycastHit, colliders, Rigidbody): held values; raycasts hit nothing.
+// Stand-in for UnityEngine's physics (Physics, Ray, RaycastHit, colliders, Rigidbody): held values; rays hit nothing.
 namespace UnityEngine
 {
     public static class Physics
@@ -10,15 +10,11 @@ namespace UnityEngine
         }
     }
 
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-    }
+    public struct Ray { }
 
     public struct RaycastHit
     {
-        public Collider collider { get; internal set; }
+        public Collider collider => null;
     }
 
     public class Collider : Behaviour { }

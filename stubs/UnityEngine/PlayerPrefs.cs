@@ -9,22 +9,13 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, string> prefs;
-        static string loadedFrom;
 
         static string File => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-        /// <summary>Values are stored as "i:", "f:" or "s:" followed by the text of the value.</summary>
-        static Dictionary<string, string> Prefs
-        {
-            get
-            {
-                if (prefs != null && loadedFrom == File) return prefs;
-                loadedFrom = File;
-                return prefs = System.IO.File.Exists(loadedFrom)
-                    ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(loadedFrom))
-                    : new Dictionary<string, string>();
-            }
-        }
+        /// <summary>Values are stored as "i:", "f:" or "s:" followed by the text of the value; read when first asked for after a Reload.</summary>
+        static Dictionary<string, string> Prefs => prefs ??= System.IO.File.Exists(File)
+            ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File))
+            : new Dictionary<string, string>();
 
         internal static void Reload() => prefs = null;
 
@@ -47,11 +38,10 @@ namespace UnityEngine
             if (Prefs.Remove(key)) Save();
         }
 
-        public static void Save()
+        static void Save()
         {
-            var prefs = Prefs;
             Directory.CreateDirectory(Application.persistentDataPath);
-            System.IO.File.WriteAllText(loadedFrom, JsonSerializer.Serialize(prefs, new JsonSerializerOptions { WriteIndented = true }));
+            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Prefs, new JsonSerializerOptions { WriteIndented = true }));
         }
     }
 }

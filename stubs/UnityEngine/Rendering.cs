@@ -1,19 +1,18 @@
 // Stand-in for UnityEngine's rendering types (Camera, Light, renderers, Material, Mesh, Sprite, ParticleSystem, AnimationCurve): held values, nothing drawn.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        /// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
-        public static Camera main => (Camera)FindObjectsOfType(typeof(Camera)).FirstOrDefault(c => ((Camera)c).isActiveAndEnabled && ((Camera)c).tag == "MainCamera");
+        /// <summary>None: no camera is tagged "MainCamera" (tags come from the editor's scenes).</summary>
+        public static Camera main => null;
         public int cullingMask { get; set; } = -1;
         public bool hdr { get; set; }
-        public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position, transform.forward);
+        public Ray ScreenPointToRay(Vector3 position) => default;
     }
 
-    public enum LightType { Spot, Directional, Point, Area }
+    public enum LightType { Directional, Point }
 
     public sealed class Light : Behaviour
     {
@@ -24,11 +23,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color { get; set; } = Color.white;
-        public void SetColor(string propertyName, Color value)
-        {
-            if (propertyName == "_Color") color = value;
-        }
+        public void SetColor(string propertyName, Color value) { }
     }
 
     public sealed class Sprite : Object { }
@@ -76,5 +71,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
+    public enum ReflectionProbeUsage { Simple }
 }

@@ -3,44 +3,37 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public byte[] bytes { get; internal set; }
-        public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
-        public override string ToString() => text;
+        public string text { get; internal set; }
     }
 
     public static class Resources
     {
-        static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes" };
+        static readonly string[] textExtensions = { ".xml", ".txt" };
         internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         /// <summary>
-        /// A text file Resources/&lt;path&gt;(.xml|.txt|.json|.bytes) as a TextAsset; otherwise a blank placeholder of the asked
-        /// type named after the asset (a GameObject for prefabs), or null for a missing text asset or a type that has no placeholder.
+        /// A text file Resources/&lt;path&gt;(.xml|.txt) as a TextAsset; otherwise a blank placeholder of the asked type named
+        /// after the asset (a GameObject for prefabs and plain Object), or null for a missing text asset.
         /// </summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
             var key = (path, systemTypeInstance);
-            if (cache.TryGetValue(key, out var asset) && asset != null) return asset;
+            if (cache.TryGetValue(key, out var asset)) return asset;
             var file = textExtensions.Select(e => Path.Combine(EngineHost.ResourcesPath, path + e)).FirstOrDefault(File.Exists);
             var name = Path.GetFileName(path);
             if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-                asset = new TextAsset { name = name, bytes = File.ReadAllBytes(file) };
-            else if (systemTypeInstance == typeof(TextAsset))
-                asset = null;
+                asset = new TextAsset { name = name, text = File.ReadAllText(file) };
             else if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
                 asset = new GameObject(name, true);
-            else if (typeof(Component).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract)
-                asset = new GameObject(name, true).AddComponent(systemTypeInstance);
-            else if (!systemTypeInstance.IsAbstract && systemTypeInstance.GetConstructor(Type.EmptyTypes) != null)
+            else if (systemTypeInstance != typeof(TextAsset))
             {
                 asset = (Object)Activator.CreateInstance(systemTypeInstance);
                 asset.name = name;
@@ -48,6 +41,6 @@ namespace UnityEngine
             return cache[key] = asset;
         }
 
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+        public static void UnloadUnusedAssets() { }
     }
 }

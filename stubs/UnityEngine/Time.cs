@@ -5,15 +5,14 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float fixedTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        internal static float fixedTime;
+        public static float fixedDeltaTime => 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
         {
             time = deltaTime = fixedTime = 0;
-            fixedDeltaTime = 0.02f;
             timeScale = 1f;
             frameCount = 0;
         }

@@ -1,11 +1,11 @@
 // Stand-in for UnityEngine's Transform: parent/children hierarchy with local and world position, rotation and scale.
-using System.Collections;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public sealed class Transform : Component, IEnumerable
+    public sealed class Transform : Component
     {
         Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -14,12 +14,10 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent { get => _parent; set => SetParent(value); }
-        public Transform root => _parent == null ? this : _parent.root;
+        public Transform parent { get => _parent; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, _parent)) return;
@@ -80,24 +78,16 @@ namespace UnityEngine
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
         }
 
-        /// <summary>Finds a child (also inactive) by name, or a descendant by a path of names separated by '/'.</summary>
-        public Transform Find(string name)
-        {
-            Transform t = this;
-            foreach (var part in name.Split('/'))
-                if ((t = t.children.FirstOrDefault(c => c.name == part)) == null) return null;
-            return t;
-        }
+        /// <summary>A child (also inactive) by name.</summary>
+        public Transform Find(string name) => children.FirstOrDefault(c => c.name == name);
         public Transform FindChild(string name) => Find(name);
 
         public void SetSiblingIndex(int index)
         {
             if (_parent == null) return;
             _parent.children.Remove(this);
-            _parent.children.Insert(Mathf.Clamp(index, 0, _parent.children.Count), this);
+            _parent.children.Insert(Math.Min(index, _parent.children.Count), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 }

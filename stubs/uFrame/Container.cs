@@ -16,7 +16,7 @@ public interface IGameContainer
 {
     void InjectAll();
     T Resolve<T>(string name = null, bool requireInstance = false, params object[] args) where T : class;
-    void Register<TSource, TTarget>(string name = null);
+    void Register<TSource, TTarget>();
     void RegisterInstance<TBase>(TBase instance, string name, bool injectNow);
     void RegisterInstance<TBase>(TBase instance, bool injectNow);
     void RegisterInstance(Type baseType, object instance, string name, bool injectNow);
@@ -25,9 +25,9 @@ public interface IGameContainer
 public class GameContainer : IGameContainer
 {
     readonly Dictionary<(Type, string), object> instances = new Dictionary<(Type, string), object>();
-    readonly Dictionary<(Type, string), Type> mappings = new Dictionary<(Type, string), Type>();
 
-    public void Register<TSource, TTarget>(string name = null) => mappings[(typeof(TSource), name)] = typeof(TTarget);
+    /// <summary>A type mapping: nothing resolves a type that has no registered instance, so none is kept.</summary>
+    public void Register<TSource, TTarget>() { }
 
     public void RegisterInstance<TBase>(TBase instance, string name, bool injectNow) => RegisterInstance(typeof(TBase), instance, name, injectNow);
 
@@ -40,20 +40,13 @@ public class GameContainer : IGameContainer
         if (injectNow) Inject(instance);
     }
 
-    /// <summary>The instance registered as <typeparamref name="T"/> under <paramref name="name"/>; else, unless an instance is required, a new one of the registered target type.</summary>
+    /// <summary>The instance registered as <typeparamref name="T"/> under <paramref name="name"/>, else null.</summary>
     public T Resolve<T>(string name = null, bool requireInstance = false, params object[] args) where T : class
     {
-        return (T)Resolve(typeof(T), name, requireInstance, args);
+        return (T)Resolve(typeof(T), name);
     }
 
-    object Resolve(Type type, string name, bool requireInstance, object[] args)
-    {
-        if (instances.TryGetValue((type, name), out var instance)) return instance;
-        if (requireInstance || !mappings.TryGetValue((type, name), out var target)) return null;
-        var created = Activator.CreateInstance(target, args);
-        Inject(created);
-        return created;
-    }
+    object Resolve(Type type, string name) => instances.TryGetValue((type, name), out var instance) ? instance : null;
 
     /// <summary>Fills the [Inject] members of every registered instance.</summary>
     public void InjectAll()
@@ -62,7 +55,7 @@ public class GameContainer : IGameContainer
     }
 
     /// <summary>Sets each [Inject] field and property of <paramref name="target"/> that resolves to an instance.</summary>
-    public void Inject(object target)
+    void Inject(object target)
     {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         for (var t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
@@ -70,13 +63,13 @@ public class GameContainer : IGameContainer
             foreach (var f in t.GetFields(flags))
             {
                 var inject = f.GetCustomAttribute<InjectAttribute>();
-                var value = inject == null ? null : Resolve(f.FieldType, inject.Name, true, null);
+                var value = inject == null ? null : Resolve(f.FieldType, inject.Name);
                 if (value != null) f.SetValue(target, value);
             }
             foreach (var p in t.GetProperties(flags))
             {
                 var inject = p.GetCustomAttribute<InjectAttribute>();
-                var value = inject == null || !p.CanWrite ? null : Resolve(p.PropertyType, inject.Name, true, null);
+                var value = inject == null || !p.CanWrite ? null : Resolve(p.PropertyType, inject.Name);
                 if (value != null) p.SetValue(target, value);
             }
         }

@@ -6,17 +6,8 @@ public abstract class Controller
 {
     public IGameContainer Container { get; set; }
 
-    /// <summary>By default the view model named after this controller (XController makes XViewModel), wired and initialized.</summary>
-    public virtual ViewModel CreateEmpty()
-    {
-        for (var t = GetType(); t != null && t != typeof(Controller); t = t.BaseType)
-        {
-            var vm = t.Assembly.GetType(t.Name.Replace("ControllerBase", "Controller").Replace("Controller", "ViewModel"));
-            if (vm != null && !vm.IsAbstract && typeof(ViewModel).IsAssignableFrom(vm))
-                return (ViewModel)Activator.CreateInstance(vm, this, true);
-        }
-        return null;
-    }
+    /// <summary>The generated controller bases make their view model; a controller whose base does not makes none.</summary>
+    public virtual ViewModel CreateEmpty() => null;
 
     public ViewModel Create() => CreateEmpty();
 

@@ -21,10 +21,9 @@ public class SceneManager : MonoBehaviour
     public virtual void OnLoaded() { }
     public virtual void Unload() { }
 
-    /// <summary>The view model registered under <paramref name="identifier"/>, else a new one wired to <paramref name="controller"/> (not initialized).</summary>
+    /// <summary>A new view model named <paramref name="identifier"/>, wired to <paramref name="controller"/> (not initialized).</summary>
     protected TViewModel CreateInstanceViewModel<TViewModel>(Controller controller, string identifier) where TViewModel : ViewModel
     {
-        if (Container.Resolve<ViewModel>(identifier, true) is TViewModel registered) return registered;
         var viewModel = (TViewModel)Activator.CreateInstance(typeof(TViewModel), true);
         viewModel.Identifier = identifier;
         viewModel.Attach(controller);
@@ -45,7 +44,6 @@ public class GameManager : MonoBehaviour
     static GameManager instance;
     SceneManager active, loaded;
     Func<SceneManager> pending;
-    IGameContainer container;
     LevelLoadViewModel progress;
 
     public static GameManager Instance
@@ -57,8 +55,8 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    /// <summary>The active scene's container (an empty one before the first scene).</summary>
-    public static IGameContainer Container => ActiveSceneManager != null ? ActiveSceneManager.Container : Instance.container ?? (Instance.container = new GameContainer());
+    /// <summary>The active scene's container.</summary>
+    public static IGameContainer Container => ActiveSceneManager.Container;
 
     public static SceneManager ActiveSceneManager => instance == null || instance.active == null ? null : instance.active;
 
@@ -66,7 +64,6 @@ public class GameManager : MonoBehaviour
 
     void Awake()
     {
-        if (instance != null && instance != this) { Destroy(gameObject); return; }
         instance = this;
         DontDestroyOnLoad(gameObject);
     }
@@ -81,7 +78,7 @@ public class GameManager : MonoBehaviour
             setup?.Invoke(sceneManager);
             return sceneManager;
         };
-        Application.LoadLevel(scenes?.FirstOrDefault() ?? typeof(T).Name);
+        Application.LoadLevel(scenes.FirstOrDefault() ?? typeof(T).Name);
     }
 
     void OnLevelWasLoaded(int level)
@@ -89,12 +86,10 @@ public class GameManager : MonoBehaviour
         if (pending == null) return;
         var make = pending;
         pending = null;
-        active = null;
-        var sceneManager = make();
-        active = sceneManager;
-        sceneManager.Setup();
-        sceneManager.Initialize();
-        sceneManager.OnLoading();
+        active = make();
+        active.Setup();
+        active.Initialize();
+        active.OnLoading();
         StartCoroutine(Load());
     }
 

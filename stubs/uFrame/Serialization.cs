@@ -52,9 +52,8 @@ public interface ISerializerStorage
 /// A JSON document. Each nested object is written as {"$id", "$type", keys...}; with UseReferences a later
 /// occurrence of the same object is {"$ref": id}, and loading links it back to one instance, wherever in the
 /// document its full form is. Loaded objects are made with their parameterless constructor; loaded view
-/// models get the controller registered in DependencyContainer for their type (XController for XViewModel,
-/// else for a base type), which initializes them before they read. AdditionalWrite/AdditionalRead of a view
-/// model run after its Write/Read.
+/// models get the controller registered in DependencyContainer for their type (XController for XViewModel),
+/// which initializes them before they read.
 /// </summary>
 public class JsonStream : ISerializerStream
 {
@@ -63,7 +62,6 @@ public class JsonStream : ISerializerStream
     readonly Dictionary<object, string> written = new Dictionary<object, string>(ReferenceEqualityComparer.Instance);
     readonly Dictionary<string, JsonObject> definitions = new Dictionary<string, JsonObject>();
     readonly Dictionary<string, object> loaded = new Dictionary<string, object>();
-    bool topTaken;
 
     public bool UseReferences { get; set; }
     public bool DeepSerialize { get; set; }
@@ -71,16 +69,6 @@ public class JsonStream : ISerializerStream
     public IGameContainer DependencyContainer { get; set; }
 
     JsonObject Current => frames.Count > 0 ? frames.Peek() : top;
-
-    /// <summary>True once, for the object whose Write/Read the caller runs directly on this stream; it gets the id "0".</summary>
-    internal bool BeginTop(object obj)
-    {
-        if (frames.Count > 0 || topTaken) return false;
-        topTaken = true;
-        written[obj] = "0";
-        loaded["0"] = obj;
-        return true;
-    }
 
     /// <summary>The document as UTF-8 JSON; touches no game object, so it may run on another thread.</summary>
     public byte[] Save() => Encoding.UTF8.GetBytes(top.ToJsonString());
@@ -141,7 +129,6 @@ public class JsonStream : ISerializerStream
         var node = new JsonObject { ["$id"] = id, ["$type"] = value.GetType().FullName };
         frames.Push(node);
         value.Write(this);
-        (value as ViewModel)?.AdditionalWrite(this);
         frames.Pop();
         return node;
     }
@@ -160,23 +147,14 @@ public class JsonStream : ISerializerStream
         var type = typeof(JsonStream).Assembly.GetType((string)definition["$type"], true);
         instance = Activator.CreateInstance(type, true);
         loaded[id] = instance;
-        var viewModel = instance as ViewModel;
-        viewModel?.Attach(ControllerFor(type));
-        viewModel?.Controller?.Initialize(viewModel);
+        if (instance is ViewModel viewModel)
+        {
+            viewModel.Attach(DependencyContainer.Resolve<Controller>(type.Name.Replace("ViewModel", "Controller")));
+            viewModel.Controller?.Initialize(viewModel);
+        }
         frames.Push(definition);
         ((IUFSerializable)instance).Read(this);
-        viewModel?.AdditionalRead(this);
         frames.Pop();
         return instance;
-    }
-
-    Controller ControllerFor(Type type)
-    {
-        for (var t = type; DependencyContainer != null && t != typeof(ViewModel); t = t.BaseType)
-        {
-            var controller = DependencyContainer.Resolve<Controller>(t.Name.Replace("ViewModel", "Controller"));
-            if (controller != null) return controller;
-        }
-        return null;
     }
 }

@@ -7,17 +7,14 @@ namespace Invert.StateMachine
     {
         readonly Dictionary<StateMachineTrigger, StateTransition> triggers = new Dictionary<StateMachineTrigger, StateTransition>();
 
-        public virtual string Name => GetType().Name;
+        public abstract string Name { get; }
 
         public StateMachine StateMachine { get; set; }
 
         public void AddTrigger(StateMachineTrigger trigger, StateTransition transition) => triggers[trigger] = transition;
 
         /// <summary>Makes the transition's target the machine's current state.</summary>
-        public void Transition(StateTransition transition)
-        {
-            if (transition != null && transition.To != null) StateMachine.Value = transition.To;
-        }
+        public void Transition(StateTransition transition) => StateMachine.Value = transition.To;
 
         /// <summary>Takes the transition this state registered for <paramref name="trigger"/>, if any.</summary>
         public void Trigger(StateMachineTrigger trigger)

@@ -49,20 +49,17 @@ namespace UFrame
         protected virtual void FillProperties(List<ViewModelPropertyInfo> list) { }
         protected virtual void FillCommands(List<ViewModelCommandInfo> list) { }
 
-        /// <summary>
-        /// Writes the identifier. The stream calls AdditionalWrite after Write for every object it writes;
-        /// for the top object (whose Write the caller runs) that happens here, before the subclass keys.
-        /// </summary>
+        /// <summary>Writes the identifier, then AdditionalWrite; the subclass keys follow.</summary>
         public virtual void Write(ISerializerStream stream)
         {
             stream.SerializeString("Identifier", Identifier);
-            if (stream is JsonStream json && json.BeginTop(this)) AdditionalWrite(stream);
+            AdditionalWrite(stream);
         }
 
         public virtual void Read(ISerializerStream stream)
         {
-            Identifier = stream.DeserializeString("Identifier") ?? Identifier;
-            if (stream is JsonStream json && json.BeginTop(this)) AdditionalRead(stream);
+            Identifier = stream.DeserializeString("Identifier");
+            AdditionalRead(stream);
         }
 
         public virtual void AdditionalWrite(ISerializerStream stream) { }

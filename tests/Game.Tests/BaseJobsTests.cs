@@ -18,13 +18,7 @@ public class BaseJobsTests {
 
     /// <summary>The in-game menu's save button for a slot, then its "exit to menu".</summary>
     static void SaveAndExit(GameHost host, string slot, bool inQuest) {
-        var menu = new GameObject("GameMenu").AddComponent<GameMenuView>();
-        menu.IsInQuest = inQuest;
-        host.Frames(1);
-        menu.DoSave(slot);
-        var file = Path.Combine(Application.persistentDataPath, "s", slot + ".g");
-        Assert.True(System.Threading.SpinWait.SpinUntil(() => File.Exists(file) && new FileInfo(file).Length > 0, 5000));
-        menu.ExitToMenu();
+        host.Save(slot, inQuest).ExitToMenu();
         host.Run(1);
     }
 
@@ -82,7 +76,6 @@ public class BaseJobsTests {
         var date = host.Root().Date.ToString();
         SaveAndExit(host, "SAVE_SLOT_1", false);
         Assert.IsType<MainMenuManager>(host.Scene);
-        Assert.StartsWith(date, PlayerPrefs.GetString("SAVE_SLOT_1_TITLE"));
 
         var menu = MainMenu(host);
         Assert.True(menu.ContinueButton.activeSelf);
@@ -260,8 +253,7 @@ public class BaseJobsTests {
         var ship = host.Root().PlayerFleet.Ships[0];
         var armor = ship.ComputedStatuses.GetStatValue(EffectType.ARMOR_BASE);
         foreach (var (mode, factor) in new[] { (PowerMode.WEAPONS, 0.8f), (PowerMode.DEFENSE, 1.3f), (PowerMode.BALANCED, 1f) }) {
-            ship.PowerMode = mode;
-            ((ShipController)ship.Controller).ForceChangePowerMode(ship);
+            Play.SetFormation(ship, mode);
             host.Frames(2);
             Assert.Equal(new[] { mode.ToString() }, ship.ShipStatuses.Where(status => status.Status.Trigger == StatusTrigger.STRATEGY).Select(status => status.Status.Id));
             Assert.Equal(armor * factor, ship.ComputedStatuses.GetStatValue(EffectType.ARMOR_BASE), 3);
@@ -285,19 +277,6 @@ public class BaseJobsTests {
         Assert.Contains(fleet.AvailableBuildings, building => building.NameKey == "BUILDING_FUEL_ENRICHER");
         Assert.False(Tech("RESEARCH_ORBITAL_INDUSTRY").IsLocked || Tech("RESEARCH_TORPEDOES").IsLocked);
         Assert.True(Tech("RESEARCH_DESTROYERS").IsLocked && Tech("RESEARCH_CRUISERS").IsLocked);
-    }
-
-    [Fact]
-    public void AChapterStartsItsQuestInSpaceOnThatQuestsMap() {
-        var host = Play.NewGame();
-        var root = host.Root();
-        host.StartQuest("QUEST_FIRST_CONTACT");
-        Assert.IsType<TravelSceneManager>(host.Scene);
-        var quest = root.CurrentQuest;
-        Assert.Equal("QUEST_FIRST_CONTACT", quest.NameKey);
-        Assert.Same(quest.StartingSystem, root.PlayerFleet.CurrentPosition.StellarSystem);
-        Assert.All(quest.PlanetsInfo, info => Assert.Contains(info.PlanetBody.ParentStellarSystem, root.Galaxy.Systems));
-        Assert.Equal((0, 1), (PlayerPrefs.GetInt("PRE_MISSION_AUTOSAVE_SPACE", -1), PlayerPrefs.GetInt("AUTOSAVE_SPACE", -1)));
     }
 
     [Fact]

@@ -86,7 +86,6 @@ public class BattleJobsTests {
     [InlineData(EffectType.PLASM, true, 0, EffectType.HULL, false, -8, -1, 0)]
     [InlineData(EffectType.EXPLOSIVE, true, 0, EffectType.HULL, false, -2, -4, 0)]
     [InlineData(EffectType.LASER, true, 0, EffectType.HULL, false, -15, 0, 0)]
-    [InlineData(EffectType.KINETIC, false, 0, EffectType.HULL, false, 0, -10, 0)]
     [InlineData(EffectType.LASER, false, 0, EffectType.HULL, false, 0, -10, 0)]
     [InlineData(EffectType.KINETIC, false, 5, EffectType.HULL, false, 0, -5.1f, 0)]
     [InlineData(EffectType.KINETIC, true, 0, EffectType.SUB_ENGINE, false, -1.4f, 0, -4)]

@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using UnityEngine;
+using Xunit;
 
 /// <summary>Starts the game through the host, as the program does, and walks it to where a job begins.</summary>
 public static class Play {
@@ -35,5 +37,26 @@ public static class Play {
         host.Exec(root.StartSelectedQuest);
         host.Run(1);
         return host;
+    }
+
+    /// <summary>The in-game menu's save button for a slot (GameMenuView.DoSave), waiting for the file its save thread writes.</summary>
+    public static GameMenuView Save(this GameHost host, string slot, bool inQuest) {
+        var menu = new GameObject("GameMenu").AddComponent<GameMenuView>();
+        menu.ViewModelObject = host.Root();
+        menu.IsInQuest = inQuest;
+        menu.DoSave(slot);
+        Saved(slot);
+        return menu;
+    }
+
+    public static void Saved(string slot) {
+        var file = Path.Combine(Application.persistentDataPath, "s", slot + ".g");
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => File.Exists(file) && new FileInfo(file).Length > 0, 5000));
+    }
+
+    /// <summary>A formation button of the ship screen (ShipUpgradeUiView.SetFormation*).</summary>
+    public static void SetFormation(ShipViewModel ship, PowerMode mode) {
+        ship.PowerMode = mode;
+        ((ShipController)ship.Controller).ForceChangePowerMode(ship);
     }
 }

@@ -9,20 +9,6 @@ using UnityEngine;
 using Xunit;
 
 public class SaveLoadJobsTests {
-    /// <summary>Saves from the in-game menu, as its slot button does, and waits for the file the save thread writes.</summary>
-    static void SaveFromMenu(GameHost host, string slot, bool inQuest) {
-        var menu = new GameObject("GameMenu").AddComponent<GameMenuView>();
-        menu.ViewModelObject = host.Root();
-        menu.IsInQuest = inQuest;
-        menu.DoSave(slot);
-        WaitForFile(slot);
-    }
-
-    static void WaitForFile(string slot) {
-        var file = Path.Combine(Application.persistentDataPath, "s", slot + ".g");
-        Assert.True(System.Threading.SpinWait.SpinUntil(() => File.Exists(file) && new FileInfo(file).Length > 0, 5000));
-    }
-
     /// <summary>A new run of the program on the same save folder, loading the slot as the main menu's load list does.</summary>
     static GameHost LoadFromMainMenu(string slot) {
         var host = GameHost.Start(Application.persistentDataPath);
@@ -58,11 +44,6 @@ public class SaveLoadJobsTests {
         return text.ToString();
     }
 
-    static void SetFormation(ShipViewModel ship, PowerMode mode) {
-        ship.PowerMode = mode;
-        ((ShipController)ship.Controller).ForceChangePowerMode(ship);
-    }
-
     [Fact]
     public void ABaseGameSavedFromTheMenuLoadsBackWholeAndPlaysOn() {
         var host = Play.NewGame(DifficultySetting.HardSetting);
@@ -72,11 +53,11 @@ public class SaveLoadJobsTests {
         host.Exec(root.NextStep);
         host.Exec(fleet.Techs.First(tech => !tech.IsResearched && !tech.IsLocked).Research);
         host.Exec(fleet.UpdateResearches);
-        SetFormation(fleet.Ships[0], PowerMode.WEAPONS);
+        Play.SetFormation(fleet.Ships[0], PowerMode.WEAPONS);
         root.StoryFlags.Add("SAVED_FLAG");
         host.Frames(2);
 
-        SaveFromMenu(host, "SAVE_SLOT_1", false);
+        host.Save("SAVE_SLOT_1", false);
         Assert.Equal((0, "SAVE_SLOT_1"), (PlayerPrefs.GetInt("SAVE_SLOT_1_SPACE", -1), PlayerPrefs.GetString("LAST_SLOT_ID")));
         Assert.Equal(root.GetSaveSlotTitle(), PlayerPrefs.GetString("SAVE_SLOT_1_TITLE"));
         var saved = State(root);
@@ -89,7 +70,7 @@ public class SaveLoadJobsTests {
         fleet = root.PlayerFleet;
         var ship = fleet.Ships[0];
         var armor = ship.ComputedStatuses.GetStatValue(EffectType.ARMOR_BASE);
-        SetFormation(ship, PowerMode.DEFENSE);
+        Play.SetFormation(ship, PowerMode.DEFENSE);
         host.Frames(2);
         Assert.True(ship.ComputedStatuses.GetStatValue(EffectType.ARMOR_BASE) > armor);
         var day = root.Date.Day;
@@ -113,7 +94,7 @@ public class SaveLoadJobsTests {
         var target = planets[1];
         host.Exec(fleet.Travel, new FleetPosition(target));
         host.Exec(root.NextStep);
-        SaveFromMenu(host, "SAVE_SLOT_2", true);
+        host.Save("SAVE_SLOT_2", true);
         var saved = State(root);
 
         host = LoadFromMainMenu("SAVE_SLOT_2");
@@ -136,8 +117,8 @@ public class SaveLoadJobsTests {
         Assert.Equal((0, baseTitle), (PlayerPrefs.GetInt("PRE_MISSION_AUTOSAVE_SPACE", -1), PlayerPrefs.GetString("PRE_MISSION_AUTOSAVE_TITLE")));
         Assert.Equal((1, root.GetSaveSlotTitle(), "AUTOSAVE"),
             (PlayerPrefs.GetInt("AUTOSAVE_SPACE", -1), PlayerPrefs.GetString("AUTOSAVE_TITLE"), PlayerPrefs.GetString("LAST_SLOT_ID")));
-        WaitForFile("PRE_MISSION_AUTOSAVE");
-        WaitForFile("AUTOSAVE");
+        Play.Saved("PRE_MISSION_AUTOSAVE");
+        Play.Saved("AUTOSAVE");
         var system = root.PlayerFleet.CurrentPosition.StellarSystem.NameKey;
 
         host = LoadFromMainMenu("PRE_MISSION_AUTOSAVE");

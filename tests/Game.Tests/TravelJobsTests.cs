@@ -7,8 +7,8 @@ using Xunit;
 
 /// <summary>The travel scene reached from the base: map, moves, planets, events, statuses, battles and the way back.</summary>
 public class TravelJobsTests {
-    static GameHost Travel(string quest = "QUEST_FIRST_CONTACT", int seed = 1) {
-        return Play.NewGame(seed: seed).StartQuest(quest);
+    static GameHost Travel(string quest = "QUEST_FIRST_CONTACT") {
+        return Play.NewGame().StartQuest(quest);
     }
 
     static void Day(GameHost host) { host.Exec(host.Root().NextStep); }
@@ -64,6 +64,7 @@ public class TravelJobsTests {
         var story = root.PlayerBase.Quests.First(q => q.NameKey == "QUEST_FIRST_CONTACT");
 
         Assert.IsType<TravelSceneManager>(host.Scene);
+        Assert.Equal(questKey, quest.NameKey);
         Assert.Equal(3, galaxy.Systems.Count(system => system.QuestCreator == story));
         Assert.All(galaxy.Systems, system => Assert.Equal(4, system.Planets.Count));
         var reached = new HashSet<StellarSystemViewModel> { quest.StartingSystem };
