@@ -1,8 +1,5 @@
 using System.Linq;
 
-/// <summary>
-/// Activate needs no work here: the weapon views bound to it fire the shots.
-/// </summary>
 public class ItemController : ItemControllerBase
 {
     public override void InitializeItem(ItemViewModel item)
@@ -19,6 +16,16 @@ public class ItemController : ItemControllerBase
     {
         base.Detach(item, arg);
         item.SlotId = null;
+    }
+
+    /// <summary>
+    /// Firing takes the item's POWER from the ship that holds it; the weapon views bound to
+    /// Activate fire the shots.
+    /// </summary>
+    public override void Activate(ItemViewModel item)
+    {
+        base.Activate(item);
+        item.GetContainingShip().ComputedStatuses.ChangeStatValue(EffectType.POWER, -item.Stats.GetStatValue(EffectType.POWER));
     }
 
     /// <summary>

@@ -80,6 +80,24 @@ public class BattleJobsTests {
         Assert.NotSame(ship, battle.CurrentShip);
     }
 
+    [Fact]
+    public void FiringTakesTheAimedWeaponsPowerFromTheShipAndItsNextTurnsBattleGainsGiveItBack() {
+        var host = Attacked(out var battle);
+        while (!battle.CurrentShip.ParentFleet.PlayerControlled) Pass(host, battle);
+        var ship = battle.CurrentShip;
+        var weapons = ship.GetInstalledAttackingWeapons();
+        weapons.ForEach(weapon => weapon.Target = battle.Fleets[1].Ships.First());
+        var power = Stat(ship, EffectType.POWER);
+
+        host.Exec(ship.DoAttackTargets);
+        var spent = Stat(ship, EffectType.POWER);
+        Assert.Equal(power - weapons.Sum(weapon => weapon.Stats.GetStatValue(EffectType.POWER)), spent, 2);
+
+        host.Exec(battle.NextTurn);
+        while (battle.CurrentShip != ship) Pass(host, battle);
+        Assert.Equal(spent + Stat(ship, EffectType.POWER_GEN), Stat(ship, EffectType.POWER), 2);
+    }
+
     // Against a ship with no armour, hit by 10 points of the type; shield "up" is the ship's full shield.
     [Theory]
     [InlineData(EffectType.KINETIC, true, 0, EffectType.HULL, false, -7, -2, 0)]
