@@ -63,8 +63,7 @@ public class BaseJobsTests {
         Assert.Equal(new[] { "PREBUILT_SHIP_PLAYER_PRE", "PREBUILT_SHIP_PLAYER_PRE" }, fleet.Ships.Select(ship => ship.Base.BuildNameKey));
         Assert.Equal(new[] { 750f, 500f, 100f, 500f },
             new[] { EffectType.METAL, EffectType.CRYSTALS, EffectType.ARTIFACTS, EffectType.RESEARCH }.Select(type => Stat(fleet, type)));
-        Assert.Equal(new[] { "QUEST_FIRST_CONTACT", "QUEST_PIRATE_HUNT", "QUEST_FREE_ROAM_TRIANGULUM" },
-            root.PlayerBase.Quests.Select(quest => quest.NameKey));
+        Assert.Equal(host.Get<QuestController>().QuestsContainer.quests.Select(quest => quest.nameKey), root.PlayerBase.Quests.Select(quest => quest.NameKey));
         Assert.All(fleet.Techs, tech => Assert.Equal(tech.Level == 0, tech.IsResearched));
         Assert.Contains(fleet.Inventory, item => item.NameKey == "WEAPON_MG_GATLING" && item.Level < 0);
     }
@@ -283,13 +282,15 @@ public class BaseJobsTests {
     public void ReturningToTheBaseWithEveryStoryMissionDonePlaysTheOutroOnce() {
         var host = Play.NewGame();
         var root = host.Root();
-        host.StartQuest("QUEST_FIRST_CONTACT");
-        for (var i = 0; i < StoryEventManagerViewModel.MISSIONS_ENTERED; i++)
-        {
-            var quest = host.Get<QuestController>().CreateQuest();
-            quest.Completed = true;
-            root.PlayerBase.Quests.Add(quest);
-        }
+        var story = root.PlayerBase.Quests.Where(quest => !quest.FreeRoam).OrderBy(quest => quest.Num).ToList();
+        Assert.Equal(StoryEventManagerViewModel.MISSIONS_ENTERED, story.Count);
+        story.Take(story.Count - 1).ToList().ForEach(quest => quest.Completed = true);
+        root.StoryFlags.AddRange(story.Skip(1).Select(quest => quest.UnlockKey));
+
+        host.StartQuest(story.Last().NameKey);
+        var events = root.StoryEventManager;
+        host.Exec(events.ApplySelectedOption, events.PendingEvents.Single().Options.Single(option => option.FinishesQuest));
+        Assert.Equal("QUEST_COMPLETED", root.PlayerFleet.Journal.Last().Name);
         host.Exec(root.ReturnToHomeBase);
         host.Run(1);
         Assert.Equal("OutroSlideshowScene", Application.loadedLevelName);
