@@ -57,9 +57,15 @@ public class GameHost {
         }
     }
 
-    /// <summary>Starts the game as the engine would: a fresh engine, the save folder, the GameManager loading the main menu.</summary>
+    /// <summary>
+    /// Starts the game as the engine would: a fresh engine, the data folder (the first Resources folder up from the
+    /// host's own location), the save folder, the GameManager loading the main menu.
+    /// </summary>
     public static GameHost Start(string saveFolder, TextWriter output = null) {
         EngineHost.Reset();
+        var home = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(home.FullName, "Resources"))) home = home.Parent;
+        EngineHost.ResourcesPath = Path.Combine(home.FullName, "Resources");
         Directory.CreateDirectory(saveFolder);
         Application.persistentDataPath = saveFolder;
         var host = new GameHost { Out = output ?? TextWriter.Null };

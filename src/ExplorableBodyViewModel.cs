@@ -42,7 +42,7 @@ public class ExplorableBodyViewModel : ExplorableBodyViewModelBase
                 break;
         }
 
-        float visibility = FleetOwner != null ? Mathf.Max(0f, FleetOwner.Stats.GetStatValue(EffectType.FLEET_PLANETS_VISIBILITY)) : 0f;
+        float visibility = FleetOwner != null ? FleetOwner.Stats.GetStatValue(EffectType.FLEET_PLANETS_VISIBILITY) : 0f;
         return BASE_DANGER_GAIN * rarenessMult / (1f + visibility);
     }
 

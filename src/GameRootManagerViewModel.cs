@@ -50,8 +50,7 @@ public class GameRootManagerViewModel : GameRootManagerViewModelBase
     {
         base.AdditionalRead(stream);
         if (stream.DeepSerialize) Date = stream.DeserializeObject<StellarDate>("Date");
-        var difficulty = stream.DeserializeInt("Difficulty");
-        Difficulty = difficulty >= 0 && difficulty < Difficulties.Length ? Difficulties[difficulty] : DifficultySetting.NormalSetting;
+        Difficulty = Difficulties[stream.DeserializeInt("Difficulty")];
         if (stream.DeepSerialize)
         {
             StoryFlags.Clear();

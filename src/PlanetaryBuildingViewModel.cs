@@ -284,7 +284,7 @@ public class PlanetaryBuildingViewModel : PlanetaryBuildingViewModelBase
         FinishMonth = new CommandWithSender<PlanetaryBuildingViewModel>(this, concreteController.FinishMonth);
     }
 
-    public override void Write(UFrame.IO.ISerializerStream stream)
+    public override void Write(ISerializerStream stream)
     {
         base.Write(stream);
         // Level and NameKey are always written. Planet is written only on deep serialization, and
@@ -295,7 +295,7 @@ public class PlanetaryBuildingViewModel : PlanetaryBuildingViewModelBase
             stream.SerializeObject("Planet", Planet);
     }
 
-    public override void Read(UFrame.IO.ISerializerStream stream)
+    public override void Read(ISerializerStream stream)
     {
         base.Read(stream);
         Level = stream.DeserializeInt("Level");

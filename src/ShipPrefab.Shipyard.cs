@@ -136,7 +136,7 @@ public class ShipSlotViewModel : ShipSlotViewModelBase
     Destroy = new CommandWithSender<ShipSlotViewModel>(this, c.Destroy);
   }
 
-  public override void Write(ISerializerStream stream)
+  public override void Write(global::ISerializerStream stream)
   {
     base.Write(stream);
     stream.SerializeString("Name", Name);
@@ -146,7 +146,7 @@ public class ShipSlotViewModel : ShipSlotViewModelBase
       stream.SerializeObject("Item", Item);
   }
 
-  public override void Read(ISerializerStream stream)
+  public override void Read(global::ISerializerStream stream)
   {
     base.Read(stream);
     Name = stream.DeserializeString("Name");

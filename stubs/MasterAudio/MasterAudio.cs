@@ -7,12 +7,10 @@ namespace DarkTonic.MasterAudio
 
     public class MasterAudio : MonoBehaviour
     {
-        /// <summary>The scene's MasterAudio object, if there is one.</summary>
-        public static MasterAudio Instance { get; private set; }
+        /// <summary>The scene's MasterAudio object; the headless scenes have none.</summary>
+        public static MasterAudio Instance { get; }
 
         public static float MasterVolumeLevel = 1f, PlaylistMasterVolume = 1f;
-
-        void Awake() { Instance = this; }
 
         public static void PlaySoundAndForget(string sType) { }
         public static void PlaySound3DAtTransform(string sType, Transform sourceTrans) { }

@@ -1,10 +1,10 @@
-// Stand-in for NGUI's controls and layout containers: buttons run their onClick delegates on the OnClick message, sliders keep a stepped value and report changes; layout is not computed since nothing is drawn.
+// Stand-in for NGUI's controls and layout containers: buttons hold their onClick delegates, sliders keep a stepped value and report changes; layout is not computed since nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-    /// <summary>The button whose onClick delegates are running.</summary>
+    /// <summary>The button being clicked; headless nothing clicks, so it stays null.</summary>
     public static UIButton current;
 
     public bool isEnabled = true;
@@ -13,14 +13,6 @@ public class UIButton : MonoBehaviour
     public GameObject tweenTarget;
     public string normalSprite;
     public Sprite normalSprite2D;
-
-    void OnClick()
-    {
-        if (!isEnabled) return;
-        current = this;
-        EventDelegate.Execute(onClick);
-        current = null;
-    }
 }
 
 public class UIToggle : MonoBehaviour

@@ -1,6 +1,5 @@
 // Stand-in for the engine's player loop: the host turns frames (Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, Destroy, level loads).
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -13,22 +12,11 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static (string name, int index, bool additive)? pendingLevel;
-        static string resourcesPath;
         const float FrameTime = 1 / 30f;
         internal static bool resetting;
 
-        /// <summary>Folder holding the data files (text assets); by default the first "Resources" folder found walking up from the current directory.</summary>
-        public static string ResourcesPath
-        {
-            get
-            {
-                if (resourcesPath != null) return resourcesPath;
-                for (var d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
-                    if (Directory.Exists(Path.Combine(d.FullName, "Resources"))) return resourcesPath = Path.Combine(d.FullName, "Resources");
-                return resourcesPath = Path.Combine(Directory.GetCurrentDirectory(), "Resources");
-            }
-            set => resourcesPath = value;
-        }
+        /// <summary>Folder holding the data files (text assets); the host sets it.</summary>
+        public static string ResourcesPath { get; set; }
 
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; set; }

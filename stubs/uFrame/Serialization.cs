@@ -8,31 +8,28 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using UnityEngine;
 
-namespace UFrame.IO
+/// <summary>Name-keyed values of one object; nested objects and arrays of objects.</summary>
+public interface ISerializerStream
 {
-    /// <summary>Name-keyed values of one object; nested objects and arrays of objects.</summary>
-    public interface ISerializerStream
-    {
-        bool DeepSerialize { get; set; }
-        byte[] Save();
-        void Load(byte[] data);
-        void SerializeInt(string name, int value);
-        int DeserializeInt(string name);
-        void SerializeBool(string name, bool value);
-        bool DeserializeBool(string name);
-        void SerializeFloat(string name, float value);
-        float DeserializeFloat(string name);
-        void SerializeString(string name, string value);
-        string DeserializeString(string name);
-        void SerializeVector2(string name, Vector2 value);
-        Vector2 DeserializeVector2(string name);
-        void SerializeVector3(string name, Vector3 value);
-        Vector3 DeserializeVector3(string name);
-        void SerializeObject(string name, IUFSerializable value);
-        T DeserializeObject<T>(string name);
-        void SerializeArray<T>(string name, IEnumerable<T> items) where T : IUFSerializable;
-        IEnumerable<T> DeserializeObjectArray<T>(string name);
-    }
+    bool DeepSerialize { get; set; }
+    byte[] Save();
+    void Load(byte[] data);
+    void SerializeInt(string name, int value);
+    int DeserializeInt(string name);
+    void SerializeBool(string name, bool value);
+    bool DeserializeBool(string name);
+    void SerializeFloat(string name, float value);
+    float DeserializeFloat(string name);
+    void SerializeString(string name, string value);
+    string DeserializeString(string name);
+    void SerializeVector2(string name, Vector2 value);
+    Vector2 DeserializeVector2(string name);
+    void SerializeVector3(string name, Vector3 value);
+    Vector3 DeserializeVector3(string name);
+    void SerializeObject(string name, IUFSerializable value);
+    T DeserializeObject<T>(string name);
+    void SerializeArray<T>(string name, IEnumerable<T> items) where T : IUFSerializable;
+    IEnumerable<T> DeserializeObjectArray<T>(string name);
 }
 
 public interface IUFSerializable

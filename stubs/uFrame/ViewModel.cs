@@ -1,6 +1,5 @@
 // Stand-in for uFrame's ViewModel: Bind on construction, controller and commands, bindings disposed on Unbind, save hooks.
 global using UFrame;
-global using UFrame.IO;
 using System;
 using System.Collections.Generic;
 

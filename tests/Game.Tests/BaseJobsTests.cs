@@ -137,10 +137,12 @@ public class BaseJobsTests {
     }
 
     [Fact]
-    public void AColonyIsProtectedOnAQuestFromItsOrbitThenAbandoned() {
+    public void AColonyUnderBlockadeIsProtectedOnAQuestFromItsOrbitThenAbandoned() {
         var host = Play.NewGame();
         var planet = Colony(host);
         var root = host.Root();
+        planet.DangerLevel = Consts.PLANET_BLOCKADE_LEVEL;
+        host.Exec(root.NextStep);
         var freeRoam = planet.ParentStellarSystem.ParentGalaxy.Systems.First(system => system.QuestCreator.FreeRoam).QuestCreator;
         host.Exec(root.PreMissionSave);
         root.CurrentQuest = freeRoam;
@@ -148,8 +150,7 @@ public class BaseJobsTests {
         host.Exec(root.StartSelectedQuest);
         host.Run(1);
         Assert.IsType<TravelSceneManager>(host.Scene);
-        Assert.Same(planet, root.PlayerFleet.CurrentPosition.ExplorableBody);
-        Assert.Equal(0, PlayerPrefs.GetInt("PRE_MISSION_AUTOSAVE_SPACE", -1));
+        Assert.Contains(root.StoryEventManager.PendingEvents, pending => pending.Id == "DEFEND_PLANET");
 
         host.Exec(root.ReturnToHomeBase);
         host.Run(1);

@@ -206,7 +206,7 @@ public class BattleJobsTests {
         Assert.IsType<TravelSceneManager>(host.Scene);
         Assert.Same(root, host.Root());
         Assert.True(root.CurrentBattle.IsFinished);
-        Assert.Equal(root.PlayerFleet.Ships.Any() ? "JOURNAL_BATTLE_WON" : "JOURNAL_BATTLE_LOST", root.PlayerFleet.Journal.Last().Name);
+        Assert.Equal("JOURNAL_BATTLE_WON", root.PlayerFleet.Journal.Last().Name);
     }
 
     // The quest's enemy base: a won mission battle queues the event it leads to (and with seed 2 an item drops);

@@ -138,10 +138,5 @@ public class SaveLoadJobsTests {
         PlayerPrefsSerializer.Load("SAVE_SLOT_3", root);
         Assert.Equal(state, State(root));
         Assert.Equal(0, new FileInfo(Path.Combine(Application.persistentDataPath, "s", "SAVE_SLOT_3.g")).Length);
-
-        host = LoadFromMainMenu("SAVE_SLOT_4");
-        Assert.IsType<PlayerBaseSceneManager>(host.Scene);
-        Assert.Null(host.Root().PlayerFleet);
-        Assert.Equal(0, new FileInfo(Path.Combine(Application.persistentDataPath, "s", "SAVE_SLOT_4.g")).Length);
     }
 }

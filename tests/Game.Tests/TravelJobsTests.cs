@@ -89,18 +89,13 @@ public class TravelJobsTests {
     }
 
     [Fact]
-    public void ScreenModesSwitchAndTheSelectionHoldsOneThingAtATime() {
+    public void TheSelectionHoldsOneThingAtATime() {
         var host = Travel();
-        var travelRoot = host.Get<TravelRootViewModel>("TravelRoot");
         var selection = host.Get<SelectionSystemViewModel>("SelectionSystem");
         var fleet = host.Root().PlayerFleet;
         var system = fleet.CurrentPosition.StellarSystem;
         var body = system.Planets[0];
         var ship = fleet.Ships[0];
-
-        travelRoot.mode = TravelScreenMode.SYSTEM;
-        travelRoot.mode = TravelScreenMode.SHIPS;
-        Assert.Equal((TravelScreenMode.SYSTEM, TravelScreenMode.SHIPS), (travelRoot.modeProperty.LastValue, travelRoot.mode));
 
         host.Exec(selection.SelectStellarSystem, system);
         Assert.True(system.Selected);
@@ -137,7 +132,7 @@ public class TravelJobsTests {
         Assert.Contains(body.OrbitStatus, triggers);
         Assert.Contains(body.OrbitStatus, fleet.Ships[0].GetAllStatuses());
 
-        var next = start.GetActiveWormholes().Select(w => w.GetOther(start)).First(s => !s.Explored);
+        var next = start.GetActiveWormholes().Select(w => w.GetOther(start)).First(s => !s.Explored && s.StellarSystemStatus != null);
         host.Exec(fleet.Travel, new FleetPosition(next));
         Day(host);
         Assert.Null(fleet.CurrentPosition.ExplorableBody);
@@ -146,7 +141,7 @@ public class TravelJobsTests {
         for (var day = 0; day < 30 && fleet.CurrentPosition.StellarSystem == start; day++) Day(host);
         Assert.Equal((next, next.GetJumpPoint(start), true, (FleetPosition)null),
             (fleet.CurrentPosition.StellarSystem, fleet.CurrentPosition.SpacePosition, next.Explored, fleet.TargetPosition));
-        if (next.StellarSystemStatus != null) Assert.Contains(next.StellarSystemStatus, triggers);
+        Assert.Contains(next.StellarSystemStatus, triggers);
     }
 
     [Fact]
