@@ -10,8 +10,7 @@ using UnityEngine;
 
 public static class Program {
     public static int Main(string[] args) {
-        var saves = args.FirstOrDefault() ?? Environment.GetEnvironmentVariable("GAME_SAVE_DIR")
-                    ?? Path.Combine(Path.GetTempPath(), "game-saves");
+        var saves = args.FirstOrDefault() ?? Path.Combine(Path.GetTempPath(), "game-saves");
         return GameHost.Run(Console.In, Console.Out, saves);
     }
 }

@@ -40,8 +40,7 @@ public class ExplorableBodyController : ExplorableBodyControllerBase
     {
         base.DemolishBuilding(explorableBody);
 
-        if (explorableBody.FleetOwner != null)
-            explorableBody.FleetOwner.Stats.AddStats(explorableBody.Building.GetDismantlePrice());
+        explorableBody.FleetOwner.Stats.AddStats(explorableBody.Building.GetDismantlePrice());
 
         explorableBody.Building = null;
         RefreshOwner(explorableBody);

@@ -55,7 +55,7 @@ public class FleetShipsCraftingView : FleetShipsCraftingViewViewBase
 			.Distinct(new HullsComparer())
 			.ForEach((hullId) =>
 		{
-			var hull = ((FleetController)Fleet.Controller).ShipController.ShipHullController.CreateShipHull(hullId.hullId, hullId.configurationId, null);
+			var hull = ((FleetController)Fleet.Controller).ShipController.ShipHullController.CreateShipHull(hullId.hullId, hullId.configurationId);
 			
 
 			var view = InstantiateView(ShipHullViewPrefab, hull);

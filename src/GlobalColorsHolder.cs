@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scene-wide colours, UI anchors and shared prefabs. Without a scene copy, the first use creates one
-/// with blank placeholders.
+/// Scene-wide colours, UI anchors and shared prefabs, set from the scene's copy.
 /// </summary>
 public class GlobalColorsHolder : SceneSingleton<GlobalColorsHolder>
 {
@@ -10,16 +9,7 @@ public class GlobalColorsHolder : SceneSingleton<GlobalColorsHolder>
 
     public static GlobalColorsHolder Instance
     {
-        get
-        {
-            if (mInstance == null)
-            {
-                var holder = new GameObject("GlobalColorsHolder").AddComponent<GlobalColorsHolder>();
-                holder.FillPlaceholders();
-                mInstance = holder;
-            }
-            return mInstance as GlobalColorsHolder;
-        }
+        get { return mInstance as GlobalColorsHolder; }
     }
 
     public GameObject UiRoot;
@@ -57,24 +47,5 @@ public class GlobalColorsHolder : SceneSingleton<GlobalColorsHolder>
     void Awake()
     {
         mInstance = this;
-    }
-
-    private void FillPlaceholders()
-    {
-        UiRoot = Placeholder("UiRoot");
-        UiCamera = Placeholder("UiCamera").AddComponent<Camera>();
-        MapPlanetDangerZone = Placeholder("MapPlanetDangerZone");
-        ButtonBackgroundPrefab = Placeholder("ButtonBackground");
-        StarInfoPrefab = Placeholder("StarInfo");
-        PlanetInfoPrefab = Placeholder("PlanetInfo");
-        shipBaseExplosionEffect = Placeholder("ShipBaseExplosion");
-        shipSubExplosionEffect = Placeholder("ShipSubExplosion");
-    }
-
-    private GameObject Placeholder(string name)
-    {
-        var placeholder = new GameObject(name);
-        placeholder.transform.parent = transform;
-        return placeholder;
     }
 }

@@ -4,8 +4,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Icons of stats and buildings. Without a scene copy, the first use creates one with no sprites and
-/// a blank icon prefab.
+/// Icons of stats and buildings, set from the scene's copy.
 /// </summary>
 public class GlobalResourcesIconsHolder : SceneSingleton<GlobalResourcesIconsHolder>
 {
@@ -27,17 +26,7 @@ public class GlobalResourcesIconsHolder : SceneSingleton<GlobalResourcesIconsHol
 
     public static GlobalResourcesIconsHolder Instance
     {
-        get
-        {
-            if (mInstance == null)
-            {
-                var holder = new GameObject("GlobalResourcesIconsHolder").AddComponent<GlobalResourcesIconsHolder>();
-                holder.DefaultIconPrefab = new GameObject("Icon");
-                holder.DefaultIconPrefab.transform.parent = holder.transform;
-                mInstance = holder;
-            }
-            return mInstance as GlobalResourcesIconsHolder;
-        }
+        get { return mInstance as GlobalResourcesIconsHolder; }
     }
 
     public List<EffectIcon> Icons = new List<EffectIcon>();

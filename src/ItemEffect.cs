@@ -57,7 +57,7 @@ public class ItemEffect : IUFSerializable
     /// <summary>A gainer stat adds its power to the variable it feeds, within that variable's limit.</summary>
     public void DoGain(ICollection<ItemEffect> effects, EffectFlag gainerFlag)
     {
-        if (Type.Flags.Contains(gainerFlag) && Type.GainTarget != EffectType.NONE && Power != 0)
+        if (Type.GainTarget != EffectType.NONE && Power != 0)
             effects.ChangeStatValue(Type.GainTarget, Power);
     }
 

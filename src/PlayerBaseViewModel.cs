@@ -86,7 +86,6 @@ public class PlayerBaseViewModel : PlayerBaseViewModelBase
 
     protected override void QuestsCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
     {
-        if (ParentGameRootManager == null) return;
         foreach (var item in args.NewItems.OfType<QuestViewModel>()) item.ParentGameRootManager = ParentGameRootManager;
     }
 }

@@ -210,7 +210,7 @@ public class QuestController : QuestControllerBase
             // Indexes line up with the list built above because both loops walk the same
             // subEventsToGo list in the same order.
             var planet = FindPlanet(galaxy, questSystems, quest, planetsList[i]);
-            var storyEvent = ((StoryEventManagerController)storyEventManager.Controller).GenerateStoryEvent(storyEventManager, subEvent, planet);
+            var storyEvent = StoryEventManagerController.GenerateStoryEvent(storyEventManager, subEvent, planet);
             planetsList[i].PlanetBody = planet;
             planet.Events.Add(storyEvent);
             OrganizePlanetForQuest(planetsList[i]);

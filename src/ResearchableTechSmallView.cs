@@ -130,7 +130,7 @@ public class ResearchableTechSmallView : ResearchableTechSmallViewViewBase
             ResearchableTech.Hulls.ForEach(hullMeta =>
             {
                 // A new hull instance is created per entry just for display in the dialog.
-                var hull = ((ResearchableTechController)ResearchableTech.Controller).ShipHullController.CreateShipHull(hullMeta.hullId, hullMeta.configurationId, null);
+                var hull = ((ResearchableTechController)ResearchableTech.Controller).ShipHullController.CreateShipHull(hullMeta.hullId, hullMeta.configurationId);
                 builder.AddShipHull(hull);
             });
         }

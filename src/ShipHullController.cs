@@ -44,7 +44,7 @@ public class ShipHullController : ShipHullControllerBase
 			.First().row;
 	}
 
-	public ShipHullViewModel CreateShipHull(string id, string configurationName, ShipViewModel parent)
+	public ShipHullViewModel CreateShipHull(string id, string configurationName, ShipViewModel parent = null)
 	{
 		initContainers();
 

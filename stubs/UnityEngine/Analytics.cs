@@ -7,7 +7,7 @@ namespace UnityEngine.Analytics
     public static class Analytics
     {
         public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) =>
-            Debug.Log("Analytics " + customEventName + (eventData == null ? "" : " {" + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value)) + "}"));
+            Debug.Log("Analytics " + customEventName + " {" + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value)) + "}");
     }
 }
 

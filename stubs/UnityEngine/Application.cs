@@ -1,17 +1,11 @@
 // Stand-in for UnityEngine's Application, QualitySettings and Screen: level loads take effect at the end of the frame; Quit tells the host.
-using System.IO;
 
 namespace UnityEngine
 {
     public static class Application
     {
-        static string _persistentDataPath;
         /// <summary>The save folder; the host sets it.</summary>
-        public static string persistentDataPath
-        {
-            get => _persistentDataPath ??= Path.Combine(Path.GetTempPath(), "Game");
-            set => _persistentDataPath = value;
-        }
+        public static string persistentDataPath { get; set; }
 
         public static string loadedLevelName { get; internal set; } = "";
 

@@ -41,11 +41,9 @@ namespace UnityEngine
         /// <summary>Parses "#RRGGBB" (the form src passes).</summary>
         public static bool TryParseHtmlString(string htmlString, out Color color)
         {
-            int v = 0;
-            bool ok = htmlString.Length == 7 && htmlString[0] == '#'
-                && int.TryParse(htmlString.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v);
-            color = ok ? new Color((v >> 16) / 255f, (v >> 8 & 255) / 255f, (v & 255) / 255f) : new Color(0, 0, 0);
-            return ok;
+            int v = int.Parse(htmlString.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+            color = new Color((v >> 16) / 255f, (v >> 8 & 255) / 255f, (v & 255) / 255f);
+            return true;
         }
     }
 }

@@ -162,9 +162,8 @@ namespace UnityEngine
             if (cache.TryGetValue(key, out var found)) return found;
             for (var t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                var candidates = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(m => m.Name == name && m.GetParameters().Length <= 1).ToList();
-                found = candidates.FirstOrDefault(m => m.GetParameters().Length == (withArgument ? 1 : 0)) ?? candidates.FirstOrDefault();
+                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (withArgument ? 1 : 0));
             }
             return cache[key] = found;
         }
@@ -176,7 +175,7 @@ namespace UnityEngine
             if (m == null) return false;
             try
             {
-                m.Invoke(b, m.GetParameters().Length == 1 ? new[] { argument } : null);
+                m.Invoke(b, withArgument ? new[] { argument } : null);
             }
             catch (TargetInvocationException e)
             {

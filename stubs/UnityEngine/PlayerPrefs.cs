@@ -40,7 +40,6 @@ namespace UnityEngine
 
         static void Save()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
             System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Prefs, new JsonSerializerOptions { WriteIndented = true }));
         }
     }

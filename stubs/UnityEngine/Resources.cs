@@ -21,7 +21,7 @@ namespace UnityEngine
 
         /// <summary>
         /// A text file Resources/&lt;path&gt;(.xml|.txt) as a TextAsset; otherwise a blank placeholder of the asked type named
-        /// after the asset (a GameObject for prefabs and plain Object), or null for a missing text asset.
+        /// after the asset (a GameObject for prefabs and plain Object, so a missing text asset read `as TextAsset` is null).
         /// </summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -33,7 +33,7 @@ namespace UnityEngine
                 asset = new TextAsset { name = name, text = File.ReadAllText(file) };
             else if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
                 asset = new GameObject(name, true);
-            else if (systemTypeInstance != typeof(TextAsset))
+            else
             {
                 asset = (Object)Activator.CreateInstance(systemTypeInstance);
                 asset.name = name;

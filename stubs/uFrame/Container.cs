@@ -69,7 +69,7 @@ public class GameContainer : IGameContainer
             foreach (var p in t.GetProperties(flags))
             {
                 var inject = p.GetCustomAttribute<InjectAttribute>();
-                var value = inject == null || !p.CanWrite ? null : Resolve(p.PropertyType, inject.Name);
+                var value = inject == null ? null : Resolve(p.PropertyType, inject.Name);
                 if (value != null) p.SetValue(target, value);
             }
         }

@@ -1,7 +1,6 @@
 // Stand-in for uFrame's views: ViewBase (a MonoBehaviour bound to a view model) and ViewBindings.
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Linq;
 using UniRx;
 using UnityEngine;
@@ -167,13 +166,11 @@ public static class ViewBindings
     /// <summary>Calls <paramref name="added"/> and <paramref name="removed"/> for each item added to or removed from <paramref name="collection"/>.</summary>
     public static IDisposable BindCollection<T>(this IBindable owner, ModelCollection<T> collection, Action<T> added, Action<T> removed)
     {
-        Action<NotifyCollectionChangedEventArgs> handler = args =>
+        var binding = collection.SubscribeInternal(args =>
         {
             if (args.OldItems != null) foreach (var item in args.OldItems.OfType<T>()) removed(item);
-            if (args.NewItems != null) foreach (var item in args.NewItems.OfType<T>()) added(item);
-        };
-        collection.CollectionChanged += handler;
-        var binding = Disposable.Create(() => collection.CollectionChanged -= handler);
+            foreach (var item in args.NewItems.OfType<T>()) added(item);
+        });
         owner.AddBinding(binding);
         return binding;
     }

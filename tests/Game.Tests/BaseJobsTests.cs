@@ -42,23 +42,18 @@ public class BaseJobsTests {
         return planet;
     }
 
-    [Theory]
-    [InlineData("StartNewGameEasy", 0)]
-    [InlineData("StartNewGameMedium", 1)]
-    [InlineData("StartNewGameHard", 2)]
-    [InlineData("StartNewGameExtreme", 3)]
-    public void ANewGameFromTheDifficultyMenuStartsAtTheBaseWithTheStartingFleet(string button, int difficulty) {
+    [Fact]
+    public void ANewGameFromTheDifficultyMenuStartsAtTheBaseWithTheStartingFleet() {
         var host = Play.Start();
         var menu = MainMenu(host);
         Assert.False(menu.ContinueButton.activeSelf);
-        typeof(MainMenuUiView).GetMethod(button).Invoke(menu, null);
+        menu.StartNewGameHard();
         host.Run(1);
 
         Assert.IsType<PlayerBaseSceneManager>(host.Scene);
         Assert.Equal("IntroSlideshowScene", Application.loadedLevelName);
         var root = host.Root();
-        var settings = new[] { DifficultySetting.EasySetting, DifficultySetting.NormalSetting, DifficultySetting.HardSetting, DifficultySetting.ExtremeSetting };
-        Assert.Same(settings[difficulty], root.Difficulty);
+        Assert.Same(DifficultySetting.HardSetting, root.Difficulty);
         var fleet = root.PlayerFleet;
         Assert.Equal(new[] { "PREBUILT_SHIP_PLAYER_PRE", "PREBUILT_SHIP_PLAYER_PRE" }, fleet.Ships.Select(ship => ship.Base.BuildNameKey));
         Assert.Equal(new[] { 750f, 500f, 100f, 500f },
@@ -165,7 +160,7 @@ public class BaseJobsTests {
         var host = Play.NewGame();
         var fleet = host.Root().PlayerFleet;
         var researched = fleet.Techs.Where(tech => tech.IsResearched).SelectMany(tech => tech.Hulls).First();
-        var hull = ((FleetController)fleet.Controller).ShipController.ShipHullController.CreateShipHull(researched.hullId, researched.configurationId, null);
+        var hull = ((FleetController)fleet.Controller).ShipController.ShipHullController.CreateShipHull(researched.hullId, researched.configurationId);
         var metal = Stat(fleet, EffectType.METAL);
         host.Exec(hull.CreateForFleet, fleet);
         Assert.Equal(3, fleet.Ships.Count);

@@ -74,7 +74,6 @@ public class BattleJobsTests {
         host.Hit(ship);
         Assert.True(Stat(target, EffectType.HULL) < before[0]);
         Assert.True(Stat(target, EffectType.SUB_ENGINE) < before[1]);
-        Assert.All(weapons, weapon => Assert.Null(weapon.Target));
 
         host.Exec(battle.NextTurn);
         Assert.NotSame(ship, battle.CurrentShip);

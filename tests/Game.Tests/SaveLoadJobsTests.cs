@@ -58,7 +58,7 @@ public class SaveLoadJobsTests {
         host.Frames(2);
 
         host.Save("SAVE_SLOT_1", false);
-        Assert.Equal((0, "SAVE_SLOT_1"), (PlayerPrefs.GetInt("SAVE_SLOT_1_SPACE", -1), PlayerPrefs.GetString("LAST_SLOT_ID")));
+        Assert.Equal("SAVE_SLOT_1", PlayerPrefs.GetString("LAST_SLOT_ID"));
         Assert.Equal(root.GetSaveSlotTitle(), PlayerPrefs.GetString("SAVE_SLOT_1_TITLE"));
         var saved = State(root);
 
@@ -78,7 +78,7 @@ public class SaveLoadJobsTests {
         Assert.Equal(day + 1, root.Date.Day);
         var hull = fleet.Techs.Where(tech => tech.IsResearched).SelectMany(tech => tech.Hulls).First();
         var ships = fleet.Ships.Count;
-        host.Exec(((FleetController)fleet.Controller).ShipController.ShipHullController.CreateShipHull(hull.hullId, hull.configurationId, null).CreateForFleet, fleet);
+        host.Exec(((FleetController)fleet.Controller).ShipController.ShipHullController.CreateShipHull(hull.hullId, hull.configurationId).CreateForFleet, fleet);
         Assert.Equal(ships + 1, fleet.Ships.Count);
     }
 

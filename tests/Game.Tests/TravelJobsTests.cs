@@ -215,6 +215,7 @@ public class TravelJobsTests {
         Assert.Equal(planet.GetDangerGain(), planet.DangerLevel, 5);
 
         planet.DangerLevel = 0.695f;
+        Assert.Null(planet.DangerFaction);
         Day(host);
         Assert.False(planet.DangerFaction.Player);
 
