@@ -16,6 +16,7 @@ public class CommonGameRootManagerView: CommonGameRootManagerViewViewBase
 	public List<PlayerBaseViewBase> PlayerBasesViews;
 	public float TimeMult = 1;
 	private bool IsPlaying = false;
+	private IDisposable _playSubscription;
 	public UILabel DateLabel;
 	public GameObject PlayButton;
 	public GameObject StopButton;
@@ -76,6 +77,11 @@ public class CommonGameRootManagerView: CommonGameRootManagerViewViewBase
 	public void Stop()
 	{
 		IsPlaying = false;
+		if (_playSubscription != null)
+		{
+			_playSubscription.Dispose();
+			_playSubscription = null;
+		}
 		PlayButton.SetActive(true);
 		StopButton.SetActive(false);
 	}
@@ -99,17 +105,16 @@ public class CommonGameRootManagerView: CommonGameRootManagerViewViewBase
 			ExecuteNextStep();
 			UpdateDate();
 
-			// IsPlaying is checked only on each sampled tick, so after Stop the subscription ends
-			// at the next tick. DisposeWith ties it to this view's lifetime.
-			UpdateAsObservable()
+			// Stop disposes the subscription at once. DisposeWith ties it to this view's lifetime.
+			_playSubscription = UpdateAsObservable()
 				.Sample(TimeSpan.FromSeconds(Consts.ONE_TURN_TRANSMISSION_REAL_TIME*TimeMult*rowMultiplier))
 				.TakeWhile(_ => IsPlaying)
 				.Subscribe(x =>
 				{
 					ExecuteNextStep();
 					UpdateDate();
-				})
-				.DisposeWith(this);
+				});
+			_playSubscription.DisposeWith(this);
 		}
 	}
 	
