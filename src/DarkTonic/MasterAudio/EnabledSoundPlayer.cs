@@ -6,7 +6,7 @@ namespace DarkTonic.MasterAudio
     /// <summary>
     /// Starts as nothing played, nothing scheduled and no acting variation.
     /// </summary>
-    [SerializeField]
+    [System.Serializable]
     public class PlaySoundResult
     {
         public PlaySoundResult()
