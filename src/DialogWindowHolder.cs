@@ -79,6 +79,11 @@ public class DialogWindowHolder : MonoBehaviour
     {
     }
 
+    public void OnDestroy()
+    {
+        stack.Remove(this);
+    }
+
 	//Populate dialog with name
 	public DialogWindowHolder PopulateTitle(string name)
     {
