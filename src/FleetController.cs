@@ -968,7 +968,7 @@ public class FleetController : FleetControllerBase
 
 					// If the target was the system itself, with no body, the journey ends here.
 					// Otherwise the next hop is computed again on the next turn.
-					if ((fleet.CurrentPosition.ExplorableBody == null) && (fleet.CurrentPosition.StellarSystem == fleet.TargetPosition.NextStepStellarSystem))
+					if ((fleet.TargetPosition.ExplorableBody == null) && (fleet.CurrentPosition.StellarSystem == fleet.TargetPosition.StellarSystem))
 						fleet.TargetPosition = null;
 					else
 						// erasing knowledge of target next system

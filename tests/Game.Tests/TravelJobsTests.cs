@@ -142,6 +142,10 @@ public class TravelJobsTests {
         Assert.Equal((next, next.GetJumpPoint(start), true, (FleetPosition)null),
             (fleet.CurrentPosition.StellarSystem, fleet.CurrentPosition.SpacePosition, next.Explored, fleet.TargetPosition));
         Assert.Contains(next.StellarSystemStatus, triggers);
+
+        host.Exec(fleet.Travel, new FleetPosition(body));
+        for (var day = 0; day < 60 && fleet.CurrentPosition.ExplorableBody == null; day++) Day(host);
+        Assert.Same(body, fleet.CurrentPosition.ExplorableBody);
     }
 
     [Fact]
