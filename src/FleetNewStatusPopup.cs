@@ -94,9 +94,9 @@ public class FleetNewStatusPopup : FleetNewStatusPopupViewBase
     }
 
     dialog.FinalizeLayout();
-    // Visualizable is cleared one throttled frame later instead of at once, so the flag is not
+    // Visualizable is cleared one frame and 0.1 s later instead of at once, so the flag is not
     // changed while the collection is still notifying.
-    UpdateAsObservable().Throttle(TimeSpan.FromSeconds(0.1)).Take(1)
+    UpdateAsObservable().Take(1).Delay(TimeSpan.FromSeconds(0.1))
              .Subscribe(a => item.Visualizable = false);
   }
 
