@@ -1040,31 +1040,37 @@ public class FleetViewModel : FleetViewModelBase
 	protected override void ShipsCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
 	{
 		// OfType skips entries of any other type, so only ships are reparented to this fleet.
+		if (args.NewItems == null) return;
 		foreach (var item in args.NewItems.OfType<ShipViewModel>()) item.ParentFleet = this;
 	}
 
 	protected override void StatusesCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
 	{
+		if (args.NewItems == null) return;
 		foreach (var item in args.NewItems.OfType<ActiveStatusViewModel>()) item.ParentFleet = this;
 	}
 
 	protected override void InventoryCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
 	{
+		if (args.NewItems == null) return;
 		foreach (var item in args.NewItems.OfType<ItemViewModel>()) item.ParentFleet = this;
 	}
 
 	protected override void TechsCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
 	{
+		if (args.NewItems == null) return;
 		foreach (var item in args.NewItems.OfType<ResearchableTechViewModel>()) item.ParentFleet = this;
 	}
 
 	protected override void AvailableBuildingsCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
 	{
+		if (args.NewItems == null) return;
 		foreach (var item in args.NewItems.OfType<PlanetaryBuildingViewModel>()) item.ParentFleet = this;
 	}
 
 	protected override void OwnedPlanetsCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
 	{
+		if (args.NewItems == null) return;
 		foreach (var item in args.NewItems.OfType<ExplorableBodyViewModel>()) item.ParentFleet = this;
 	}
 	
