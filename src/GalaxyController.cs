@@ -225,9 +225,9 @@ public partial class GalaxyController : GalaxyControllerBase
         }
 
         //adding wormholes that connect all the systems to the starting system
-        StellarSystemViewModel startingSystem = playerBase;
+        StellarSystemViewModel startingSystem = playerBase ?? galaxy.Systems.FirstOrDefault();
         // This runs even when systems already existed, because duplicates are filtered out on
-        // adding. In that case playerBase is still null, so startingSystem is null too.
+        // adding. In that case playerBase is still null, so the first existing system is used.
         AddWormHoles(galaxy, GenerateWormholesToPoint(galaxy.Systems, startingSystem));
 
         //find the most distant system from the starting system
