@@ -193,8 +193,8 @@ public class GalaxyViewModel : GalaxyViewModelBase
 
     protected override void SystemsCollectionChanged( System.Collections.Specialized.NotifyCollectionChangedEventArgs args )
     {
-        // Assumes NewItems is non-null, which holds for Add and Replace notifications but not for
-        // Remove or Reset.
+        // NewItems is non-null for Add and Replace notifications but not for Remove or Reset.
+        if ( args.NewItems == null ) return;
         foreach ( var item in args.NewItems.OfType<StellarSystemViewModel>() ) item.ParentGalaxy = this;
     }
 }
