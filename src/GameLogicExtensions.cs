@@ -211,6 +211,7 @@ public static class GameLogicExtensions
     /// <returns>The list of ItemEffects which is given, modified by the modifiers.</returns>
     public static ICollection<ItemEffect> ApplyVarStats(this ICollection<ItemEffect> effects, ICollection<ItemEffectModifier> modifiers)
     {
+        var applied = new HashSet<EffectType>();
         modifiers.ForEach(modifier =>
         {
             // A zero-power modifier is skipped unless its type is VARIABLE, because a non-variable
@@ -219,12 +220,11 @@ public static class GameLogicExtensions
 
 			// Only stats already present are rewritten; a modifier for a stat the list lacks adds
 			// nothing.
-			if (effects.HasStatValue(modifier.Type.Name))
+			if (effects.HasStatValue(modifier.Type.Name) && applied.Add(modifier.Type.Name))
 			{
 			    var stat = effects.GetStat(modifier.Type.Name);
                 // The full modifier list is passed, so every modifier of this stat's type is
-                // applied together. A stat with several modifiers is recomputed once per modifier,
-                // each time from the already modified value.
+                // applied together. A stat with several modifiers is recomputed only once.
                 effects.SetStatValue(modifier.Type.Name, stat.Power.ModifyValueWithStatus(stat.Type, modifiers));
 			}
         });
@@ -373,12 +373,11 @@ public static class GameLogicExtensions
     public static bool HasEnough(this ICollection<ItemEffect> effects, ICollection<ItemEffect> price)
     {
         bool enough = true;
-        effects.ForEach((effect) =>
+        price.ForEach((cost) =>
         {
-            // Only resources present in effects are checked. A price entry for a resource missing
-            // from effects never fails the check. A resource missing from the price counts as
-            // costing 0.
-            if (effect.Power < price.GetStatValue(effect.Type.Name)) enough = false;
+            // Every price entry is checked. A resource missing from effects counts as 0, and a
+            // resource missing from the price counts as costing 0.
+            if (effects.GetStatValue(cost.Type.Name) < cost.Power) enough = false;
         });
 
         return enough;
