@@ -16,6 +16,7 @@ public class GameRootManagerView : GameRootManagerViewViewBase {
 	public PlayerBattleEventView playerBattleEventView;
 	public NavigationView NavigationView;
 	private bool IsPlaying;
+	private IDisposable playStream;
 	public GameObject PlayButton;
 	public GameObject StopButton;
 	public UILabel DateLabel;
@@ -62,11 +63,14 @@ public class GameRootManagerView : GameRootManagerViewViewBase {
 	}
 
 	/// <summary>
-	/// Only hides the stop button and clears the flag; the running stream ends on its next sample,
-	/// when TakeWhile sees false.
+	/// Hides the stop button, clears the flag and disposes the running stream at once.
 	/// </summary>
 	public void Stop() {
 		IsPlaying = false;
+		if (playStream != null) {
+			playStream.Dispose();
+			playStream = null;
+		}
 		PlayButton.SetActive(true);
 		StopButton.SetActive(false);
 	}
@@ -88,15 +92,15 @@ public class GameRootManagerView : GameRootManagerViewViewBase {
 
 			// Sample emits at most one frame per ONE_TURN_TRANSMISSION_REAL_TIME seconds, so at
 			// most one turn step runs per interval, and the stream is disposed with this view.
-			UpdateAsObservable()
+			playStream = UpdateAsObservable()
 				.Sample(TimeSpan.FromSeconds(Consts.ONE_TURN_TRANSMISSION_REAL_TIME))
 				.TakeWhile(_ => IsPlaying)
 				.Subscribe(x => {
 					ExecuteNextStep();
 					UpdateDate();
 					fleetResources.RecalculateValues();
-				})
-				.DisposeWith(this);
+				});
+			playStream.DisposeWith(this);
 		}
 	}
 
