@@ -80,6 +80,8 @@ public abstract class InventoryItemView : InventoryItemViewViewBase
       createdSlot = null;
     }
     if (Item != null && !string.IsNullOrEmpty(Item.NameKey)) {
+      if (createdSlot != null)
+        Destroy(createdSlot.gameObject);
       createdSlot = GetSlotItemView();
       createdSlot.transform.AttachToParent(ItemDraggablePart);
       if (draggingIsDisabled)
