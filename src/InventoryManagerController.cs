@@ -167,9 +167,10 @@ public class InventoryManagerController : InventoryManagerControllerBase {
         PopulateItemPart(item, spec, specSecondary, specStatus, weaponItemViewModel);
 
         weaponItemViewModel.size = item.size;
-        // The primary spec is read without a null check, so a weapon whose spec id does not match
-        // any spec entry cannot be built.
-        weaponItemViewModel.ShotsDelta = spec.shotsDelta;
+        // When there is no primary spec, ShotsDelta and Shots keep whatever value CreateWeaponItem
+        // gave them.
+        if (spec != null)
+            weaponItemViewModel.ShotsDelta = spec.shotsDelta;
 
         // When there is no secondary spec, TargetsAllyOnly keeps whatever value CreateWeaponItem
         // gave it.
@@ -178,7 +179,8 @@ public class InventoryManagerController : InventoryManagerControllerBase {
 
         weaponItemViewModel.ProjectileEffects = populateProjectileEffects(spec, specSecondary, specStatus);
 
-        weaponItemViewModel.Shots = spec.shots;
+        if (spec != null)
+            weaponItemViewModel.Shots = spec.shots;
         // The deepest row reach among the three specs wins, and a missing spec counts as 0.
         weaponItemViewModel.RowDeepness = Mathf.Max(new int[] { !(spec == null) ? spec.rowDeepness : 0, !(specSecondary == null) ? specSecondary.rowDeepness : 0, !(specStatus == null) ? specStatus.rowDeepness : 0 });
 
