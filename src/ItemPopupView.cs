@@ -83,6 +83,12 @@ public abstract class ItemPopupView : ItemPopupViewViewBase {
             // Clears the old rows first so repeated Populate calls don't stack duplicate stat
             // rows.
             ItemBaseStats.gameObject.RemoveEachChild();
+            if (ItemBuffs != null) {
+                ItemBuffs.gameObject.RemoveEachChild();
+            }
+            if (ItemSubStats != null) {
+                ItemSubStats.gameObject.RemoveEachChild();
+            }
             foreach (var stat in Item.Stats) {
                 GameObject newObj = NGUITools.AddChild(ItemBaseStats.gameObject, ListElementPrefab);
                 // Accuracy on weapons never shows the level-up value, whatever
