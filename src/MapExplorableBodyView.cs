@@ -48,8 +48,10 @@ public abstract class MapExplorableBodyView : MapExplorableBodyViewViewBase
 			return;
 		}
 
-		if (this.planetInfoMarker != null)
+		if (this.planetInfoMarker != null) {
 			GameObject.Destroy(this.planetInfoMarker);
+			this.planetInfoMarker = null;
+		}
 
 		// Show only while active; OnEnable calls Show for views that bind while inactive.
 		if(gameObject.activeInHierarchy)
@@ -80,9 +82,8 @@ public abstract class MapExplorableBodyView : MapExplorableBodyViewViewBase
 	{
 		base.OnEnable ();
 
-		// Unlike AfterBind, this assumes ExplorableBody is already bound and dereferences it
-		// without a null check.
-		if (this.ExplorableBody.NameKey == null)
+		// Like AfterBind, nothing is shown while no body or no name key is bound.
+		if (this.ExplorableBody == null || this.ExplorableBody.NameKey == null)
 			return;
 
 		Show();
