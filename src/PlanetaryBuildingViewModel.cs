@@ -81,7 +81,7 @@ public class PlanetaryBuildingViewModel : PlanetaryBuildingViewModelBase
     /// </summary>
     public List<ItemEffectModifier> GetActualModifiers(bool reset = false)
     {
-        if (Planet.FleetOwner != null && Planet.FleetOwner.IsOverpopulated)
+        if (Planet.FleetOwner == null || Planet.FleetOwner.IsOverpopulated)
             return new List<ItemEffectModifier>();
 
         if (_actualModifiers == null || reset)
