@@ -1,4 +1,5 @@
 using System.Text;
+using System.Collections.Generic;
 using UnityEngine;
 using System.Threading;
 
@@ -8,11 +9,13 @@ public class PlayerPrefsSerializer
     {
         private JsonStream _memoryStream;
         private string _key;
+        private long _sequence;
 
         public SavingJob(string key, JsonStream memoryStream)
         {
             _memoryStream = memoryStream;
             _key = key;
+            _sequence = Interlocked.Increment(ref _saveSequence);
         }
 
 	    public void SaveInTheThread()
@@ -20,6 +23,11 @@ public class PlayerPrefsSerializer
             // Load takes the same lock, so it never reads a file that is only partly written.
             lock (FileWriteLock)
             {
+                long written;
+                if (LastWrittenSequence.TryGetValue(_key, out written) && written > _sequence)
+                    return;
+                LastWrittenSequence[_key] = _sequence;
+
                 StringSerializerStorage storage = new StringSerializerStorage();
                 storage.Save(_memoryStream);
 
@@ -31,6 +39,8 @@ public class PlayerPrefsSerializer
     }
 
     static readonly object FileWriteLock = new object();
+    static long _saveSequence;
+    static readonly Dictionary<string, long> LastWrittenSequence = new Dictionary<string, long>();
 
     public static void Save(string prefKey, IUFSerializable serializableObject)
     {
