@@ -117,8 +117,8 @@ public class ResearchableTechSmallView : ResearchableTechSmallViewViewBase
         else builder.AddText(" ");
 
         // The button is offered only when the fleet's RESEARCH stat covers the price and the tech
-        // is not locked. IsResearched is not checked here.
-        if (ResearchableTech.ParentFleet.Stats.GetStatValue(EffectType.RESEARCH) >= ResearchableTech.GetPrice(currentLevelTechs).Power && !ResearchableTech.IsLocked)
+        // is neither locked nor already researched.
+        if (ResearchableTech.ParentFleet.Stats.GetStatValue(EffectType.RESEARCH) >= ResearchableTech.GetPrice(currentLevelTechs).Power && !ResearchableTech.IsLocked && !ResearchableTech.IsResearched)
             builder.SetPositiveAction("LABEL_RESEARCH", new EventDelegate(this, "DoResearch"));
 
         // Each unlock section, with its subtitle, is added only when its list is non-empty, so
