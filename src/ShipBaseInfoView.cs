@@ -99,7 +99,7 @@ public class ShipBaseInfoView : ShipBaseInfoViewViewBase
 			Mathf.CeilToInt(!ShowMaxShields ? Ship.ComputedStatuses.GetStatValue(EffectType.SHIELD) : Ship.ComputedStatuses.GetStatValue(EffectType.MAX_SHIELD));
 		Shield.text = "" + Mathf.CeilToInt(shieldStats);
 
-		if (DefenseDelta != null)
+		if (DefenseDelta != null && Ship.Base != null)
 		{
 			var defenseStats = Ship.ComputedStatuses.GetStatValue(EffectType.MAX_HULL) +
 			           Ship.ComputedStatuses.GetStatValue(EffectType.MAX_SHIELD);
