@@ -369,7 +369,7 @@ public class ShipHullView : ShipHullViewViewBase
             ShipIndependentHolder.SetActive(true);
             // A hull on a ship takes its faction's skin; a hull without a ship, as in crafting
             // previews, takes skin 0.
-            shipMeta.ApplySkin(ShipHull.ParentShip.ParentFleet.Faction.SkinId);
+            shipMeta.ApplySkin(ShipHull.ParentShip.ParentFleet != null ? ShipHull.ParentShip.ParentFleet.Faction.SkinId : 0);
         }
         else
         {
