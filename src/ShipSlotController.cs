@@ -49,8 +49,11 @@ public class ShipSlotController : ShipSlotControllerBase
         {
             // Captured first, because Detach still needs the item after the slot is cleared.
             var item = shipSlot.Item;
-            var coll = shipSlot.ParentShipHull.ParentShip.ParentFleet.Inventory;
-            coll.Add(item);
+            if (shipSlot.ParentShipHull != null && shipSlot.ParentShipHull.ParentShip != null)
+            {
+                var coll = shipSlot.ParentShipHull.ParentShip.ParentFleet.Inventory;
+                coll.Add(item);
+            }
             shipSlot.Item.ParentShipSlot = null;
             shipSlot.Item = null;
             ItemController.ExecuteCommand(item.Detach, shipSlot);
