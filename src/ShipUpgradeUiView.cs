@@ -489,15 +489,15 @@ public class ShipUpgradeUiView : ShipUpgradeUiViewViewBase
         // fuel regen
         var fuelRegen = Ship.ComputedStatuses.GetStat(EffectType.FUEL_CONSUMPTION);
         // Whole ticks of fuel left at the current consumption, rounded down, e.g. 25 fuel at 10
-        // per tick gives 2. Consumption of zero makes this divide by zero; when consumption is
-        // negative the label shows "restoring" instead and this value is not shown.
-        int nHowManyTicksUntilEmptied = Mathf.FloorToInt(fuel.Power/fuelRegen.Power);
+        // per tick gives 2. Consumption of zero skips the division and no estimate is shown; when
+        // consumption is negative the label shows "restoring" instead and this value is not shown.
+        int nHowManyTicksUntilEmptied = fuelRegen.Power != 0 ? Mathf.FloorToInt(fuel.Power/fuelRegen.Power) : 0;
 
         GameObject statLine = NGUITools.AddChild(BaseContentInfos.gameObject, ResourceInfoLine);
         ResourceItemPopulator populator = statLine.GetComponent<ResourceItemPopulator>();
         // Negative consumption means fuel is being regained, so the restoring label replaces the
         // days estimate.
-        populator.PopulateEffect(fuelRegen, -1, fuelRegen.Power < 0 ? " " + Localization.Get("LABEL_RESTORING") : " (" + nHowManyTicksUntilEmptied + Localization.Get("LABEL_DAYS") + ")");
+        populator.PopulateEffect(fuelRegen, -1, fuelRegen.Power < 0 ? " " + Localization.Get("LABEL_RESTORING") : fuelRegen.Power == 0 ? "" : " (" + nHowManyTicksUntilEmptied + Localization.Get("LABEL_DAYS") + ")");
 
 
         // probes
