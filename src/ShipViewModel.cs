@@ -460,8 +460,8 @@ public class ShipViewModel : ShipViewModelBase
 
 	protected override void ShipStatusesCollectionChanged(NotifyCollectionChangedEventArgs args)
 	{
-		// Assumes NewItems is not null. A reset or removal event that has no new items would throw
-		// here.
+		// A reset or removal event that has no new items has nothing to parent.
+		if (args.NewItems == null) return;
 		foreach(var item in args.NewItems.OfType<ActiveStatusViewModel>())
 			item.ParentShip = this;
 	}
