@@ -43,12 +43,15 @@ public abstract class SlotItemView : SlotItemViewViewBase
     {
         base.AfterBind();
         
+        if (Item != null)
+        {
         string prefabName =  Item.PrefabName;
         var prefab = PathologicalGames.PoolManager.Pools["Items"].prefabs[prefabName];
 
          // The icon comes from the WeaponStats component of the prefab registered in the "Items"
          // pool under the item's PrefabName.
          itemSprite.sprite2D = prefab.GetComponent<WeaponStats>().icon;
+        }
 
          ShipSlotUiView slot = this.transform.parent.GetComponent<ShipSlotUiView>();
          
