@@ -31,8 +31,10 @@ public class StellarSystemSelectionManagerView : StellarSystemSelectionManagerVi
     public override void SelectionChangedChanged(bool value)
     {
         base.SelectionChangedChanged(value);
-        // Panels are only turned on here; earlier panels of another kind are hidden only when
-        // nothing is selected.
+        // All panels are hidden first; only the one matching the current selection is turned on.
+        StarUiInfo.gameObject.SetActive(false);
+        PlanetUiInfo.gameObject.SetActive(false);
+        StellarUiInfo.gameObject.SetActive(false);
         if (SelectionSystem.SelectedExplorableBody != null)
         {
             if (SelectionSystem.SelectedExplorableBody is StarViewModel)
@@ -63,12 +65,6 @@ public class StellarSystemSelectionManagerView : StellarSystemSelectionManagerVi
             StellarFleetTravelUiView.Fleet = fleet;
             // Selecting a system sends the fleet to its star.
             StellarFleetTravelUiView.travelLocation.Value = SelectionSystem.SelectedStellarSystem.Star;
-        }
-        else
-        {
-            StarUiInfo.gameObject.SetActive(false);
-            PlanetUiInfo.gameObject.SetActive(false);
-            StellarUiInfo.gameObject.SetActive(false);
         }
     }
 
