@@ -366,8 +366,9 @@ public class StoryEventManagerViewModel : StoryEventManagerViewModelBase
 
     protected override void PendingEventsCollectionChanged( System.Collections.Specialized.NotifyCollectionChangedEventArgs args )
     {
-        // Only added items are handled. This assumes NewItems is non-null, which holds for Add and
-        // Replace but not for Remove or Reset notifications.
+        // Only added items are handled. Remove and Reset notifications carry no NewItems and are
+        // skipped.
+        if ( args.NewItems == null ) return;
         foreach ( var item in args.NewItems.OfType<StoryEventViewModel>() ) item.ParentStoryEventManager = this;
     }
 }
