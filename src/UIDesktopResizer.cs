@@ -17,6 +17,7 @@ public class UIDesktopResizer : MonoBehaviour
 			
 			root.manualHeight = Mathf.CeilToInt(height);
 			root.maximumHeight = Mathf.CeilToInt(height);
+			_lastResolutionPower = height / 1000f;
 		}
 	}
 
