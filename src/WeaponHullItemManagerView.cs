@@ -32,6 +32,7 @@ public class WeaponHullItemManagerView : WeaponHullItemManagerViewViewBase
     private DamageEffect calculatedProjectileEffects;
     private BattleRootView battleRootView;
     private int currentBarrelId;
+    private IDisposable firingSubscription;
 
     /// <summary>
     /// WeaponMeta is added only when missing, so pooled respawns reuse the existing one.
@@ -89,7 +90,7 @@ public class WeaponHullItemManagerView : WeaponHullItemManagerViewViewBase
             Guns.target = TargetLocations[0];
         //Perform shooting effects
         
-        UpdateAsObservable().SkipWhile(_ => !IsLockedOnTarget).Sample(TimeSpan.FromSeconds(WeaponItem.ShotsDelta * UnityEngine.Random.Range(0.7f, 1.3f))).Take(rounds)
+        firingSubscription = UpdateAsObservable().SkipWhile(_ => !IsLockedOnTarget).Sample(TimeSpan.FromSeconds(WeaponItem.ShotsDelta * UnityEngine.Random.Range(0.7f, 1.3f))).Take(rounds)
             .Subscribe(_ => Fire());
         
         // Firing waits for lock, then fires once per sample interval, up to the number of rounds.
@@ -206,6 +207,7 @@ public class WeaponHullItemManagerView : WeaponHullItemManagerViewViewBase
     /// </summary>
     void StopItemActivity()
     {
+        firingSubscription.Dispose();
         battleRootView.ItemActivityFinished();
         battleRootView = null;
         TargetLocations.ForEach(x=>Destroy(x.gameObject) );
