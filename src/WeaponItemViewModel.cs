@@ -69,7 +69,10 @@ public partial class WeaponItemViewModel : WeaponItemViewModelBase {
 			
 		}
 
-		// Any other enemy power mode, WEAPONS among them, returns false here.
+		if(enemyShip.PowerMode == PowerMode.WEAPONS)
+			return RowDeepness >= 1;
+
+		// Any other enemy power mode returns false here.
 		return false;
 	}
 

@@ -135,6 +135,7 @@ public class BattleJobsTests {
         var ship = enemy.Ships.First(one => one.GetInstalledSupportingWeapons().Any() && one.GetInstalledAttackingWeapons().Any(weapon => weapon.ProjectileEffects.Damage.HasStatValue(EffectType.LASER)));
         var laser = ship.GetInstalledAttackingWeapons().First(weapon => weapon.ProjectileEffects.Damage.HasStatValue(EffectType.LASER));
         var shielded = battle.Fleets[0].Ships.Last();
+        shielded.PowerMode = PowerMode.WEAPONS;
         battle.Fleets[0].Ships.Where(one => one != shielded).ToList().ForEach(one => one.ComputedStatuses.SetStatValue(EffectType.SHIELD, 0));
 
         host.Exec(ship.TargetingAiStep, battle.Fleets[0]);
