@@ -122,6 +122,7 @@ public class BattleRootViewModel : BattleRootViewModelBase
 
     protected override void FleetsCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
     {
+        if (args.NewItems == null) return;
         foreach (var item in args.NewItems.OfType<FleetViewModel>()) item.ParentBattleRoot = this;
     }
 }

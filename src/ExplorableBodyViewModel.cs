@@ -364,6 +364,7 @@ public class ExplorableBodyViewModel : ExplorableBodyViewModelBase
 
     protected override void EventsCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
     {
+        if (args.NewItems == null) return;
         foreach (var item in args.NewItems.OfType<StoryEventViewModel>()) item.ParentExplorableBody = this;
     }
 }

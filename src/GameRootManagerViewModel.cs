@@ -319,11 +319,13 @@ public class GameRootManagerViewModel : GameRootManagerViewModelBase
 
     protected override void AttackersCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
     {
+        if (args.NewItems == null) return;
         foreach (var item in args.NewItems.OfType<FleetViewModel>()) item.ParentGameRootManager = this;
     }
 
     protected override void GeneratedGalaxiesCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
     {
+        if (args.NewItems == null) return;
         foreach (var item in args.NewItems.OfType<GalaxyViewModel>()) item.ParentGameRootManager = this;
     }
 }

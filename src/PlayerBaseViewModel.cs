@@ -86,6 +86,7 @@ public class PlayerBaseViewModel : PlayerBaseViewModelBase
 
     protected override void QuestsCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
     {
+        if (args.NewItems == null) return;
         foreach (var item in args.NewItems.OfType<QuestViewModel>()) item.ParentGameRootManager = ParentGameRootManager;
     }
 }

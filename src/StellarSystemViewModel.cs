@@ -208,6 +208,7 @@ public class StellarSystemViewModel : StellarSystemViewModelBase
 
     protected override void PlanetsCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
     {
+        if (args.NewItems == null) return;
         foreach (var item in args.NewItems.OfType<ExplorableBodyViewModel>()) item.ParentStellarSystem = this;
     }
 }

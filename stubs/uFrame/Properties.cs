@@ -53,8 +53,8 @@ public class P<T> : IObservableProperty, UniRx.IObservable<T>
 }
 
 /// <summary>
-/// A list that reports its changes. Handlers read NewItems without a null check, so removals and Clear are
-/// reported as Replace with an empty NewItems and the removed items in OldItems.
+/// A list that reports its changes. Removals and Clear are reported as Remove, with the removed items in OldItems
+/// and no NewItems.
 /// </summary>
 public class ModelCollection<T> : Collection<T>, IObservableProperty, UniRx.IObservable<NotifyCollectionChangedEventArgs>
 {
@@ -99,7 +99,7 @@ public class ModelCollection<T> : Collection<T>, IObservableProperty, UniRx.IObs
     }
 
     static NotifyCollectionChangedEventArgs Removed(IList<T> old) =>
-        new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, new List<T>(), old.ToList());
+        new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, old.ToList());
 
     void Raise(NotifyCollectionChangedEventArgs args)
     {

@@ -169,7 +169,7 @@ public static class ViewBindings
         var binding = collection.SubscribeInternal(args =>
         {
             if (args.OldItems != null) foreach (var item in args.OldItems.OfType<T>()) removed(item);
-            foreach (var item in args.NewItems.OfType<T>()) added(item);
+            if (args.NewItems != null) foreach (var item in args.NewItems.OfType<T>()) added(item);
         });
         owner.AddBinding(binding);
         return binding;
