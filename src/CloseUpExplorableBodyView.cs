@@ -21,7 +21,7 @@ public abstract class CloseUpExplorableBodyView : CloseUpExplorableBodyViewViewB
     {
         // Quality level 4 and above uses an offset position; lower levels center the body farther
         // away. Inversed mirrors the depth.
-        if (QualitySettings.GetQualityLevel() >= 4)
+        if (QualitySettings.GetQualityLevel() >= Consts.ADVANCED_PLANETS_QUALITY_LEVEL)
         {
             const float DEPTH = 50.8f + 71.4f;
             return new Vector3(373, -160, Inversed ? -DEPTH : DEPTH);

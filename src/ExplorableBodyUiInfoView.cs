@@ -143,7 +143,7 @@ public abstract class ExplorableBodyUiInfoView : ExplorableBodyUiInfoViewViewBas
 			DangerFaction.sprite2D = AttackSprite;
 			DaysUntilAttack.text = string.Empty + ExplorableBody.GetDaysUntilBlockade() + " " + Localization.Get("LABEL_DAYS");
 			DaysUntilAttack.gameObject.SetActive(true);
-		} else if (danger >= Consts.PLANET_BLOCKADE_LEVEL && danger < 1f) {
+		} else if (danger >= Consts.PLANET_BLOCKADE_LEVEL && danger < Consts.PLANET_CAPTURED_LEVEL) {
 			DangerLabel.gameObject.SetActive(false);
 			BlockadeLabel.gameObject.SetActive(true);
 			// The blockade and captured branches both need DangerFaction to be set.

@@ -124,7 +124,7 @@ public abstract class ExplorableBodyUiMapMarker : ExplorableBodyUiMapMarkerViewB
 
 			// Captured is checked before blockade, because any level of 1 or more is also at least
 			// the blockade level.
-			if (ExplorableBody.DangerLevel >= 1f)
+			if (ExplorableBody.DangerLevel >= Consts.PLANET_CAPTURED_LEVEL)
 				PoiLabel.text = PoiLabel.text + "[990000]" + Localization.Get("STATUS_CAPTURED") + "[-]" + "\n";
 			else if (ExplorableBody.DangerLevel >= Consts.PLANET_BLOCKADE_LEVEL)
 				PoiLabel.text = PoiLabel.text + "[ff0000]" + Localization.Get("STATUS_BLOCKADE") + "[-]" + "\n";

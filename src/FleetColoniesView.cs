@@ -207,7 +207,7 @@ public class FleetColoniesView : FleetColoniesViewViewBase
 			// blockaded, at 1 or more it counts as captured. Capture hides the blockade label but
 			// keeps Protect visible.
 			bool withBlockade = planet.DangerLevel >= Consts.PLANET_BLOCKADE_LEVEL;
-			bool captured = planet.DangerLevel >= 1f;
+			bool captured = planet.DangerLevel >= Consts.PLANET_CAPTURED_LEVEL;
 
 			bool hasBuilding = planet.Building != null;
 

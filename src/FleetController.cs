@@ -854,13 +854,13 @@ public class FleetController : FleetControllerBase
 		// update planets
 		fleet.OwnedPlanets.ForEach(planet =>
 		{
-			bool threat = planet.DangerLevel < 1f;
+			bool threat = planet.DangerLevel < Consts.PLANET_CAPTURED_LEVEL;
 
 			// first endanger planets
 			planet.DangerLevel = Mathf.Clamp01(planet.DangerLevel + planet.GetDangerGain());
 
 			// add journal entry if planet lost
-			if (threat && (planet.DangerLevel >= 1f))
+			if (threat && (planet.DangerLevel >= Consts.PLANET_CAPTURED_LEVEL))
 			{
 				var entry = new JournalEntry();
 				entry.Date = fleet.ParentGameRootManager.Date.Clone();

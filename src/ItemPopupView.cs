@@ -39,7 +39,7 @@ public abstract class ItemPopupView : ItemPopupViewViewBase {
     /// </summary>
     public bool ShowLevelUpValueFinal {
         get {
-            return ShowLevelUpValue && Item.Level >= 0 && Item.Level <= 3;
+            return ShowLevelUpValue && Item.Level >= 0 && Item.Level <= Consts.MAX_WEAPON_LEVEL;
         }
     }
 

@@ -33,7 +33,7 @@ public class PlanetaryBuildingViewModel : PlanetaryBuildingViewModelBase
         {
             if (Planet.DangerLevel < Consts.PLANET_BLOCKADE_LEVEL)
                 return new ItemEffect(Planet.MainResource.Type, Planet.MainResource.Power * GetEffectiveness());
-    		if(Planet.DangerLevel < 1f)
+    		if(Planet.DangerLevel < Consts.PLANET_CAPTURED_LEVEL)
     			return new ItemEffect(Planet.MainResource.Type, Planet.MainResource.Power * GetEffectiveness() * 0.2f);
     		return new ItemEffect(Planet.MainResource.Type, 0);
         }

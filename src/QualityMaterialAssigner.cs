@@ -11,7 +11,7 @@ public class QualityMaterialAssigner : MonoBehaviour
 
         // The material is swapped only at level 3 and above, and only once in Awake. Lower levels
         // keep the existing material.
-        if(qualityLevel >= 3)
+        if(qualityLevel >= Consts.ADVANCED_TEXTURES_QUALITY_LEVEL)
             GetComponent<MeshRenderer>().material = MaterialToAssign;
     }
 }

@@ -82,7 +82,7 @@ public class StoryEventManagerController : StoryEventManagerControllerBase {
 
         float mult = arg.AttackPower;
         // A defended planet at full danger doubles the strength.
-        if (arg.DangerLevel >= 1f && !capturing) mult *= 2f;
+        if (arg.DangerLevel >= Consts.PLANET_CAPTURED_LEVEL && !capturing) mult *= 2f;
 
         // Example: AttackPower 0.5, defense at danger 1, RARE gives 0.5*2*3 = 3, and each battle
         // option gets 2*3 = 6 RelativePoints.

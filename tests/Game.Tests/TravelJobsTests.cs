@@ -223,7 +223,7 @@ public class TravelJobsTests {
         Day(host);
         Assert.False(planet.DangerFaction.Player);
 
-        planet.DangerLevel = 0.9f;
+        planet.DangerLevel = Consts.PLANET_BLOCKADE_LEVEL;
         FlyTo(host, fleet.CurrentPosition.StellarSystem.Star);
         FlyTo(host, planet);
         Assert.Equal("DEFEND_PLANET", Front(host));
