@@ -20,7 +20,7 @@ public class CraftUiListItemHulllView : CraftUiListItemHulllViewViewBase
 		SpawnPool pool = PoolManager.Pools["Hulls"];
 		// The icon comes from the ShipMeta on the prefab registered under ShipHull.PrefabName in
 		// the "Hulls" pool.
-		HullIcon.sprite2D = ((Component)pool.prefabs[ShipHull.PrefabName]).GetComponent<ShipMeta>().ShipSmallIcon;
+		HullIcon.sprite2D = pool.prefabs[ShipHull.PrefabName].GetComponent<ShipMeta>().ShipSmallIcon;
 	}
 
 	public void ShowHull()

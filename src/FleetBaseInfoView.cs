@@ -22,15 +22,15 @@ public class FleetBaseInfoView : FleetBaseInfoViewViewBase
 	public override void AfterBind()
 	{
 		base.AfterBind();
-		((Component)ButtonAttack).gameObject.SetActive(!NoAttackCommand && !Fleet.PlayerControlled);
+		ButtonAttack.gameObject.SetActive(!NoAttackCommand && !Fleet.PlayerControlled);
 		FactionIcon.sprite2D = GlobalColorsHolder.Instance.FactionIcons[Fleet.Faction.SkinId];
 		FleetName.text = Localization.Get(Fleet.Name);
 		// Children are deactivated before Destroy because Destroy only takes effect at the end of
 		// the frame. Until then they could still be counted by the Reposition below.
-		GameObjectExtensions.ForEachChild(((Component)FleetShipsHolder).transform, delegate(Transform child)
+		GameObjectExtensions.ForEachChild(FleetShipsHolder.transform, delegate(Transform child)
 		{
-			((Component)child).gameObject.SetActive(false);
-			UnityEngine.Object.Destroy(((Component)child).gameObject);
+			child.gameObject.SetActive(false);
+			UnityEngine.Object.Destroy(child.gameObject);
 		});
 		// All icons share one hull maximum, so bars compare against the largest ship. Hulls 200
 		// and 500 give 500; an empty fleet gives 0.
@@ -39,13 +39,13 @@ public class FleetBaseInfoView : FleetBaseInfoViewViewBase
 		{
 			ShipIconUiView shipIconUiView = InstantiateView(SingleShipInfoPrefab, ship) as ShipIconUiView;
 			shipIconUiView.LocalHullMax = maxHull;
-			((Component)shipIconUiView).transform.AttachToNguiParent(((Component)FleetShipsHolder).transform);
+			shipIconUiView.transform.AttachToNguiParent(FleetShipsHolder.transform);
 			shipIconUiView.Populate();
 		});
 		FleetShipsHolder.Reposition();
 		// Repositions once more about 0.02 s later, after the new icons have laid themselves out.
 		// Take(1) ends the subscription after that single pass.
-		ObservableExtensions.Subscribe(Observable.Take(Observable.Sample(UpdateAsObservable(), TimeSpan.FromSeconds(0.019999999552965164)), 1), delegate
+		ObservableExtensions.Subscribe(Observable.Take(Observable.Sample(UpdateAsObservable(), TimeSpan.FromSeconds(0.02f)), 1), delegate
 		{
 			FleetShipsHolder.Reposition();
 		});

@@ -264,7 +264,7 @@ public partial class GalaxyController : GalaxyControllerBase
         galaxy.ParentGameRootManager.PlayerBase.Quests.Where(quest => quest.Num >= (galaxy.QuestBegin)
             && quest.Num <= (galaxy.QuestEnd))
             .OrderBy(quest => quest.Num)
-            .ForEach(quest => quest.Controller.ExecuteCommand<GalaxyViewModel>((ICommandWith<GalaxyViewModel>)quest.PopulateGalaxyForQuest, galaxy));
+            .ForEach(quest => quest.Controller.ExecuteCommand(quest.PopulateGalaxyForQuest, galaxy));
 
         // Forces a garbage collection after the many temporary lists and LINQ sequences built
         // during generation.

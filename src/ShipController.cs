@@ -269,7 +269,7 @@ public class ShipController : ShipControllerBase
 
 			//also assign "variable" stats!
 
-			ItemEffect baseStat = (ItemEffect)ship.Base.Stats.GetStat (shipDesc.Name);
+			ItemEffect baseStat = ship.Base.Stats.GetStat (shipDesc.Name);
 		
 			if(baseStat != null) ship.ComputedStatuses.SetStatValue (shipDesc.Name, baseStat.Power);
 			else ship.ComputedStatuses.SetStatValue (shipDesc.Name, shipDesc.DefaultValue);
