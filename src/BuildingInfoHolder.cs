@@ -35,34 +35,34 @@ public class BuildingInfoHolder : MonoBehaviour
         if (fleet != null && Metal != null && Crystals != null && Artifacts != null)
         {
             // A resource missing from the price shows as zero and keeps its current colour.
-            ItemEffect price = building.Price.GetStat(EffectType.METAL);
-            if (price == null)
+            ItemEffect metalPrice = building.Price.GetStat(EffectType.METAL);
+            if (metalPrice == null)
                 Metal.PopulateEffect(EffectType.METAL, 0);
             else
             {
                 // A cost equal to the fleet's stock counts as affordable (white). Only a higher
                 // cost turns red.
-                bool level = price.Power <= fleet.Stats.GetStatValue(EffectType.METAL);
-                Metal.PopulateEffect(price);
-                Metal.Value.color = level ? Color.white : Color.red;
+                bool metalAffordable = metalPrice.Power <= fleet.Stats.GetStatValue(EffectType.METAL);
+                Metal.PopulateEffect(metalPrice);
+                Metal.Value.color = metalAffordable ? Color.white : Color.red;
             }
-            ItemEffect item2 = building.Price.GetStat(EffectType.CRYSTALS);
-            if (item2 == null)
+            ItemEffect crystalsPrice = building.Price.GetStat(EffectType.CRYSTALS);
+            if (crystalsPrice == null)
                 Crystals.PopulateEffect(EffectType.CRYSTALS, 0);
             else
             {
-                bool flag2 = item2.Power <= fleet.Stats.GetStatValue(EffectType.CRYSTALS);
-                Crystals.PopulateEffect(item2);
-                Crystals.Value.color = flag2 ? Color.white : Color.red;
+                bool crystalsAffordable = crystalsPrice.Power <= fleet.Stats.GetStatValue(EffectType.CRYSTALS);
+                Crystals.PopulateEffect(crystalsPrice);
+                Crystals.Value.color = crystalsAffordable ? Color.white : Color.red;
             }
-            ItemEffect effect3 = building.Price.GetStat(EffectType.ARTIFACTS);
-            if (effect3 == null)
+            ItemEffect artifactsPrice = building.Price.GetStat(EffectType.ARTIFACTS);
+            if (artifactsPrice == null)
                 Artifacts.PopulateEffect(EffectType.ARTIFACTS, 0);
             else
             {
-                bool flag3 = effect3.Power <= fleet.Stats.GetStatValue(EffectType.ARTIFACTS);
-                Artifacts.PopulateEffect(effect3);
-                Artifacts.Value.color = flag3 ? Color.white : Color.red;
+                bool artifactsAffordable = artifactsPrice.Power <= fleet.Stats.GetStatValue(EffectType.ARTIFACTS);
+                Artifacts.PopulateEffect(artifactsPrice);
+                Artifacts.Value.color = artifactsAffordable ? Color.white : Color.red;
             }
         }
     }

@@ -135,13 +135,13 @@ public class FleetCraftingUiView : FleetCraftingUiViewViewBase
 		inventoryItems.DestroyGameOjects();
 		inventoryItems.Clear();
 
-		var currentShips = 
+		var currentSlots = 
 			(ShipFilter != null) ?
 			(ShipFilter.Base.Slots) :
 			(Fleet.Ships.SelectMany(ship => ship.Base.Slots));
 
 		var equippedItems = 
-			currentShips.Select(slot => slot.Item).
+			currentSlots.Select(slot => slot.Item).
 				Where(item => item != null);
 
 		var allItems = 

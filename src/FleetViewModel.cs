@@ -30,9 +30,9 @@ public class FleetViewModel : FleetViewModelBase
 	{
 		// The matches are copied into an array first, because removing from Journal while a live
 		// query enumerates it would throw.
-		var tmp = Journal.Where(item => !item.Visualizable).ToArray();
+		var hiddenEntries = Journal.Where(item => !item.Visualizable).ToArray();
 
-		tmp.ForEach((item) =>
+		hiddenEntries.ForEach((item) =>
 		            { Journal.Remove(item); });
 	}
 

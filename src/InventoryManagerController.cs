@@ -199,11 +199,11 @@ public class InventoryManagerController : InventoryManagerControllerBase {
         XmlSpec specSecondary = ItemsContainer.specs.Where(x => x.id == item.specSecondary).FirstOrDefault();
         // Support items always take the spec with id "ITEM" as their third source, where weapons
         // take their status spec.
-        XmlSpec item2 = ItemsContainer.specs.Where(x => x.id == "ITEM").FirstOrDefault();
+        XmlSpec itemSpec = ItemsContainer.specs.Where(x => x.id == "ITEM").FirstOrDefault();
 
         SupportItemViewModel supportItemViewModel = this.SupportItemController.CreateSupportItem();
 
-        PopulateItemPart(item, spec, specSecondary, item2, supportItemViewModel);
+        PopulateItemPart(item, spec, specSecondary, itemSpec, supportItemViewModel);
         supportItemViewModel.Type = item.type;
         supportItemViewModel.Global = item.global;
 

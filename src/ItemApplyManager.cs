@@ -313,21 +313,21 @@ public class ItemApplyManager : MonoBehaviour {
             return;
         }
 
-        var childs = this.BigItemsGrid.GetComponentsInChildren<WeaponBattleItemView>();
-        var childs2 = this.SmallItemsGrid.GetComponentsInChildren<WeaponBattleItemView>();
+        var bigItemViews = this.BigItemsGrid.GetComponentsInChildren<WeaponBattleItemView>();
+        var smallItemViews = this.SmallItemsGrid.GetComponentsInChildren<WeaponBattleItemView>();
 
 
         // The outer ring shows when the target is selected, or when any tile in either grid is
         // aimed at it.
         bool outerActive
             = this.BindedShipView.Ship.Selected
-              || childs.Union(childs2)
+              || bigItemViews.Union(smallItemViews)
                        .Any(child => child.WeaponItem.Target == this.BindedShipView.Ship);
         this.BaseRingOuter.gameObject.SetActive(outerActive);
 
         // Sums the power of every tile that has any target, not just this ship, since all targets
         // draw from the same owner pool.
-        float totalUsedPower = childs.Union(childs2)
+        float totalUsedPower = bigItemViews.Union(smallItemViews)
                                      .Where(child => child.WeaponItem.Target != null)
                                      .Sum(child => child.WeaponItem.Stats.GetStatValue(
                                                                                        EffectType

@@ -53,24 +53,24 @@ public class PlanetaryBuildingViewModel : PlanetaryBuildingViewModelBase
 
     public virtual List<ItemEffect> GetCraftingPrice()
     {
-        var item = new List<ItemEffect>();
+        var price = new List<ItemEffect>();
         // Price to upgrade from the current level.
-        item.Add(new ItemEffect(EffectType.METAL, CalculateCraftingPrice(EffectType.METAL, Level)));
-        item.Add(new ItemEffect(EffectType.CRYSTALS, CalculateCraftingPrice(EffectType.CRYSTALS, Level)));
-        item.Add(new ItemEffect(EffectType.ARTIFACTS, CalculateCraftingPrice(EffectType.ARTIFACTS, Level)));
-        return item;
+        price.Add(new ItemEffect(EffectType.METAL, CalculateCraftingPrice(EffectType.METAL, Level)));
+        price.Add(new ItemEffect(EffectType.CRYSTALS, CalculateCraftingPrice(EffectType.CRYSTALS, Level)));
+        price.Add(new ItemEffect(EffectType.ARTIFACTS, CalculateCraftingPrice(EffectType.ARTIFACTS, Level)));
+        return price;
     }
 
     public virtual List<ItemEffect> GetDismantlePrice()
     {
-        var item = new List<ItemEffect>();
+        var refund = new List<ItemEffect>();
         // Refund uses the previous level's price at 20%. Level 0 passes -1, which is the raw base
         // price. Example: base 100 at level 2 refunds 20% of 600, which is 120.
-        item.Add(new ItemEffect(EffectType.METAL, CalculateCraftingPrice(EffectType.METAL, Level - 1)));
-        item.Add(new ItemEffect(EffectType.CRYSTALS, CalculateCraftingPrice(EffectType.CRYSTALS, Level - 1)));
-        item.Add(new ItemEffect(EffectType.ARTIFACTS, CalculateCraftingPrice(EffectType.ARTIFACTS, Level - 1)));
-        item.ForEach(value => value.Power *= 0.2f);
-        return item;
+        refund.Add(new ItemEffect(EffectType.METAL, CalculateCraftingPrice(EffectType.METAL, Level - 1)));
+        refund.Add(new ItemEffect(EffectType.CRYSTALS, CalculateCraftingPrice(EffectType.CRYSTALS, Level - 1)));
+        refund.Add(new ItemEffect(EffectType.ARTIFACTS, CalculateCraftingPrice(EffectType.ARTIFACTS, Level - 1)));
+        refund.ForEach(value => value.Power *= 0.2f);
+        return refund;
     }
 
     private List<ItemEffectModifier> _actualModifiers;

@@ -39,8 +39,8 @@ public class ShipBaseInfoView : ShipBaseInfoViewViewBase
 
 		if (FactionName != null)
 		{
-			var localization = Ship.ParentFleet.Faction.NameKey;
-			FactionName.text = Localization.Get(localization.ToString());
+			var factionNameKey = Ship.ParentFleet.Faction.NameKey;
+			FactionName.text = Localization.Get(factionNameKey.ToString());
 		}
 			
 

@@ -669,13 +669,13 @@ public class ShipController : ShipControllerBase
 			EnumerableExtensions.ForEach (OtherFleet.Ships, (x) => x.TempBattleTargetedSubsystem = EffectType.HULL);
 			EnumerableExtensions.ForEach (ship.ParentFleet.Ships, (x) => x.TempBattleTargetedSubsystem = EffectType.HULL);
 
-			var tacticalItems = attackingWeapons.Where (
+			var explosiveWeapons = attackingWeapons.Where (
 				(weapon) => weapon.ProjectileEffects.Damage.HasStatValue( EffectType.EXPLOSIVE)
 			).ToList ();
 
 
 			//so far the tactic is very simple: try to hit known shieldships with lasers, and enemies with explosives
-			if(tacticalItems.Any())
+			if(explosiveWeapons.Any())
 			{
 				attackingWeapons.ForEach ((item) => {
 					if(item.HasEnoughEnergyForFire())
@@ -698,11 +698,11 @@ public class ShipController : ShipControllerBase
 			}
 
 			//Store laser-capable targets
-			var tacticalItems2= attackingWeapons.Where (
+			var laserWeapons= attackingWeapons.Where (
 				(weapon) => weapon.ProjectileEffects.Damage.HasStatValue( EffectType.LASER)
 			).ToList ();
 
-			if(tacticalItems2.Any())
+			if(laserWeapons.Any())
 			{
 				// Lasers aim at up to three of the most shielded enemies not already picked for a
 				// subsystem shot, and they override earlier targets.
@@ -717,7 +717,7 @@ public class ShipController : ShipControllerBase
 				).Take (3).ToList ();
 
 				if (shipsWithShields.Any ()) {
-					tacticalItems2.ForEach ((weapon) => {
+					laserWeapons.ForEach ((weapon) => {
 						if (weapon.HasEnoughEnergyForFire ()) {
 							weapon.Target = shipsWithShields.Where (
 								(otherShip) => weapon.CanHitEnemyShip (otherShip)).OrderByDescending (x => UnityEngine.Random.value).FirstOrDefault ();
@@ -729,13 +729,13 @@ public class ShipController : ShipControllerBase
 			}
 
 			//Anything that hasn't been targeted and has the list, attack  
-			var tacticalItems3= attackingWeapons.Where (
+			var untargetedWeapons= attackingWeapons.Where (
 				(weapon) => weapon.Target == null
 			).ToList ();
 
-			if(tacticalItems3.Any())
+			if(untargetedWeapons.Any())
 			{
-				tacticalItems3.ForEach ((item) =>
+				untargetedWeapons.ForEach ((item) =>
 				{
 					if(item.HasEnoughEnergyForFire())
 					{
@@ -765,8 +765,8 @@ public class ShipController : ShipControllerBase
 
 				// With little power left, under 30 percent, and at most one target chosen, half
 				// the time the ship holds fire to save energy.
-				if (tacticalItems3.Concat (tacticalItems2).Count (x => x.Target != null) <= 1 && UnityEngine.Random.value < 0.5f && percentPower < 0.3f)
-					tacticalItems3.Concat (tacticalItems2).ForEach ((x) => {
+				if (untargetedWeapons.Concat (laserWeapons).Count (x => x.Target != null) <= 1 && UnityEngine.Random.value < 0.5f && percentPower < 0.3f)
+					untargetedWeapons.Concat (laserWeapons).ForEach ((x) => {
 						x.Target = null;
 						x.SubsystemTarget = EffectType.HULL;
 					});

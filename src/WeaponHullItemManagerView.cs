@@ -244,9 +244,9 @@ public class WeaponHullItemManagerView : WeaponHullItemManagerViewViewBase
             if(!WaitForAlign) return true;
             if (TargetLocations == null) return false;
             var barell = getCurrentBarrel();
-            var direction1 = TargetLocations[0].position - barell.position;
-            var direction3 = barell.forward;
-            var angle = Vector3.Angle(direction1, direction3);
+            var toTarget = TargetLocations[0].position - barell.position;
+            var barrelForward = barell.forward;
+            var angle = Vector3.Angle(toTarget, barrelForward);
             return (angle < LOCK_ON_ANGLE_TOLERANCE);
         }
     }

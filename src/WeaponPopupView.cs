@@ -20,12 +20,12 @@ public class WeaponPopupView : WeaponPopupViewViewBase
                                                   child.GetComponent<ResourceItemPopulator>().PopulateEffect(stat, -1, "x" + WeaponItem.Shots, ShowLevelUpValueFinal);
                                                 });
     if (WeaponItem.ProjectileEffects.Status != null) {
-      var item = WeaponItem.ProjectileEffects.Status;
+      var status = WeaponItem.ProjectileEffects.Status;
       var time = WeaponItem.ProjectileEffects.Time;
       var chance = WeaponItem.ProjectileEffects.Chance;
       var child = NGUITools.AddChild(holder, StatusPrefab);
       child.GetComponent<UIWidget>().pivot = UIWidget.Pivot.Center;
-      child.GetComponent<StatusViewBase>().Status = item;
+      child.GetComponent<StatusViewBase>().Status = status;
       child.gameObject.transform.localScale = Vector3.one * 0.65f;
       var text = NGUITools.AddChild(holder, TextPrefab);
       var widget = text.GetComponent<UIWidget>();
