@@ -27,8 +27,7 @@ public class BattleQueueView : BattleQueueViewViewBase
     {
         base.QueueAdded(item);
         
-        var viewPrefab = ShipSmallViewPrefab;
-        var shipQueueCell = InstantiateView(viewPrefab, item.Ship) as ShipIconUiView;
+        var shipQueueCell = InstantiateView(ShipSmallViewPrefab, item.Ship) as ShipIconUiView;
 
         shipQueueCell.transform.AttachToNguiParent(grid.transform);
         // Zero-padded turn step, e.g. step 42 becomes "Icon_0000000042", so names sort in turn

@@ -261,8 +261,7 @@ public abstract class ItemPopupView : ItemPopupViewViewBase {
             return;
         }
 
-        var ship = Item.GetContainingFleet();
-        ExecuteConstructItem(ship);
+        ExecuteConstructItem(Item.GetContainingFleet());
     }
 
 

@@ -42,8 +42,7 @@ public class StellarSystemSelectionManagerView : StellarSystemSelectionManagerVi
                 StarUiInfo.gameObject.SetActive(true);
                 StarUiInfo.ExplorableBody = SelectionSystem.SelectedExplorableBody;
 
-                var fleet = GameRootManager.PlayerFleet;
-                StarFleetTravelUiView.Fleet = fleet;
+                StarFleetTravelUiView.Fleet = GameRootManager.PlayerFleet;
                 StarFleetTravelUiView.travelLocation.Value = SelectionSystem.SelectedExplorableBody;
             }
             else if (SelectionSystem.SelectedExplorableBody is PlanetViewModel)
@@ -51,8 +50,7 @@ public class StellarSystemSelectionManagerView : StellarSystemSelectionManagerVi
                 PlanetUiInfo.gameObject.SetActive(true);
                 PlanetUiInfo.ExplorableBody = SelectionSystem.SelectedExplorableBody;
 
-                var fleet = GameRootManager.PlayerFleet;
-                PlanetFleetTravelUiView.Fleet = fleet;
+                PlanetFleetTravelUiView.Fleet = GameRootManager.PlayerFleet;
                 PlanetFleetTravelUiView.travelLocation.Value = SelectionSystem.SelectedExplorableBody;
             }
         }
@@ -61,8 +59,7 @@ public class StellarSystemSelectionManagerView : StellarSystemSelectionManagerVi
             StellarUiInfo.gameObject.SetActive(true);
             StellarUiInfo.StellarSystem = SelectionSystem.SelectedStellarSystem;
 
-            var fleet = GameRootManager.PlayerFleet;
-            StellarFleetTravelUiView.Fleet = fleet;
+            StellarFleetTravelUiView.Fleet = GameRootManager.PlayerFleet;
             // Selecting a system sends the fleet to its star.
             StellarFleetTravelUiView.travelLocation.Value = SelectionSystem.SelectedStellarSystem.Star;
         }
