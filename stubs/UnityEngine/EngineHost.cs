@@ -46,7 +46,7 @@ namespace UnityEngine
             foreach (var i in invokes.Where(i => Time.time >= i.time).ToArray())
             {
                 invokes.Remove(i);
-                if (!Messages.Call(i.owner, i.method)) Debug.LogError("Trying to Invoke method: " + i.method + " couldn't be called.");
+                if (!Messages.Call(i.owner, i.methodName)) Debug.LogError("Trying to Invoke method: " + i.methodName + " couldn't be called.");
             }
             Send("LateUpdate");
             Resume(Coroutine.Wait.EndOfFrame);

@@ -79,13 +79,13 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) =>
-            EngineHost.invokes.Add(new Invocation { owner = this, method = methodName, time = Time.time + time });
+            EngineHost.invokes.Add(new Invocation { owner = this, methodName = methodName, time = Time.time + time });
     }
 
     internal class Invocation
     {
         public MonoBehaviour owner;
-        public string method;
+        public string methodName;
         public float time;
     }
 

@@ -17,8 +17,8 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b)
         {
-            bool an = a is null || a.destroyed, bn = b is null || b.destroyed;
-            return an || bn ? an && bn : ReferenceEquals(a, b);
+            bool aIsNull = a is null || a.destroyed, bIsNull = b is null || b.destroyed;
+            return aIsNull || bIsNull ? aIsNull && bIsNull : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object x ? this == x : o is null && this == null;

@@ -10,11 +10,11 @@ namespace UnityEngine
     {
         static Dictionary<string, string> prefs;
 
-        static string File => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
         /// <summary>Values are stored as "i:", "f:" or "s:" followed by the text of the value; read when first asked for after a Reload.</summary>
-        static Dictionary<string, string> Prefs => prefs ??= System.IO.File.Exists(File)
-            ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File))
+        static Dictionary<string, string> Prefs => prefs ??= File.Exists(FilePath)
+            ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
             : new Dictionary<string, string>();
 
         internal static void Reload() => prefs = null;
@@ -40,7 +40,7 @@ namespace UnityEngine
 
         static void Save()
         {
-            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Prefs, new JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs, new JsonSerializerOptions { WriteIndented = true }));
         }
     }
 }
