@@ -123,12 +123,6 @@ namespace UniRx
             return Disposable.Create(() => { subscription.Dispose(); timer.Dispose(); });
         }
 
-        /// <summary>The last value of a burst, once <paramref name="dueTime"/> of game time passed without a new one.</summary>
-        public static IObservable<T> Throttle<T>(this IObservable<T> source, TimeSpan dueTime)
-        {
-            return Throttled(source, () => Time.time + (float)dueTime.TotalSeconds, due => Time.time >= due);
-        }
-
         /// <summary>The last value of a burst, once <paramref name="frameCount"/> frames passed without a new one.</summary>
         public static IObservable<T> ThrottleFrame<T>(this IObservable<T> source, int frameCount)
         {
