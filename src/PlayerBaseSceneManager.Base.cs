@@ -264,36 +264,13 @@ public class PlayerBaseSceneManagerBase : SceneManager
     public virtual void GoLoading() => GameManager.TransitionLevel<MainMenuManager>(container => { container._MainMenuManagerSettings = _GoToMenuTransition; GoToMenuTransitionComplete(container); }, GetGoToMenuScenes().ToArray());
 
     /// <summary>
-    /// Each Subscribe adds a separate subscriber, so one StartSelectedQuest or GoLoading command
-    /// runs its transition once per subscription made here. Every subscription is disposed together
-    /// with this GameObject.
+    /// One StartSelectedQuest or GoLoading command runs its transition once. Both subscriptions are
+    /// disposed together with this GameObject.
     /// </summary>
     public override void Initialize()
     {
         base.Initialize();
 
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
-        GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
-        GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
         GameRootManager.StartSelectedQuest.Subscribe(_ => StartSelectedQuest()).DisposeWith(this.gameObject);
         GameRootManager.GoLoading.Subscribe(_ => GoLoading()).DisposeWith(this.gameObject);
     }
