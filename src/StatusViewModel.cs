@@ -13,12 +13,12 @@ public class StatusViewModel : StatusViewModelBase
     }
 
     /// <summary>
-    /// True when no effect carries the VARIABLE flag, so a status with an empty effect list counts
-    /// as instant.
+    /// True when every effect carries the VARIABLE flag, so GetOngoingEffects is empty and a status
+    /// with an empty effect list counts as instant.
     /// </summary>
     public bool IsInstant()
     {
-        return !Effects.Any(effect => effect.Type.Flags.Contains(EffectFlag.VARIABLE));
+        return !Effects.Any(effect => !effect.Type.Flags.Contains(EffectFlag.VARIABLE));
     }
 
     /// <summary>
