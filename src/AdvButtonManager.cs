@@ -77,11 +77,12 @@ public class AdvButtonManager : MonoBehaviour {
 
     void OnDisable()
     {
-        // The branch depends on the quality level at disable time. Removing this button from the
-        // list shortens the delays for buttons enabled later.
+        // Removing this button from the list shortens the delays for buttons enabled later, even
+        // where the quality level changed since it was enabled. The branch depends on the quality
+        // level at disable time.
+        animatedObjects.Remove(this);
         if (CreatedBackground != null && QualitySettings.GetQualityLevel() >= Consts.ANIMATED_BUTTONS_ENABLE_MIN_LEVEL) 
         {
-            animatedObjects.Remove(this);
             CreatedBackground.SetActive(false);
             StopCoroutine("ShowDelay");
         }
