@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Behaviour comes entirely from the generated base.
+/// Behaviour comes from the generated base and the other part, WeaponHullItemManagerView.cs.
 /// </summary>
-public class WeaponHullItemManagerView : WeaponHullItemManagerViewViewBase
+public partial class WeaponHullItemManagerView : WeaponHullItemManagerViewViewBase
 {
    
 }

@@ -10,7 +10,7 @@ using Random = UnityEngine.Random;
 /// Runs one weapon's turn: aims at random points on the target's hull, fires GetRoundsPerTurn()
 /// shots, and reports each hit to the attacked ship.
 /// </summary>
-public class WeaponHullItemManagerView : WeaponHullItemManagerViewViewBase
+public partial class WeaponHullItemManagerView : WeaponHullItemManagerViewViewBase
 {
     public SmoothLookAtConstraint Platform;
     public SmoothLookAtConstraint Guns;
